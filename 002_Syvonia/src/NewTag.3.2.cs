@@ -1,0 +1,280 @@
+using Syvonia.Model;
+using System;
+using System.Dynamic;
+using System.Runtime.CompilerServices;
+using System.Security;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Media;
+using System.Windows.Media.Animation;
+using System.Windows.Media.Imaging;
+
+public static partial class NewTag
+{
+    private static void WebProgressChanged(object sender, System.Windows.Forms.WebBrowserProgressChangedEventArgs e)
+    {
+        try
+        {
+            System.Windows.Forms.WebBrowser webBrowser = sender as System.Windows.Forms.WebBrowser;
+
+            // Both values must be positive to count as progress; a zero maximum would leave
+            // nothing to show.
+            if (e.CurrentProgress > 0L && e.MaximumProgress > 0L)
+            {
+                _ietool.Schedule.Visibility = Visibility.Visible;
+                // The casts to int assume progress values fit in an int.
+                _syvonia.Schedule.Maximum = (int)e.MaximumProgress;
+                _syvonia.Schedule.Value = (int)e.CurrentProgress;
+                _ietool.Schedule.Maximum = (int)e.MaximumProgress;
+                _ietool.Schedule.Value = (int)e.CurrentProgress;
+            }
+            else if (webBrowser.ReadyState == System.Windows.Forms.WebBrowserReadyState.Complete)
+            {
+                _ietool.Schedule.Visibility = Visibility.Hidden;
+                _syvonia.Schedule.Value = 0.0;
+                _ietool.Schedule.Value = 0.0;
+            }
+        }
+        catch (Exception exception)
+        {
+            string hardwareIdentifiers = PublicMethod.com.GetCpuID() + PublicMethod.com.GetMacAddress();
+            string encodedExceptionMessage = PublicMethod.EncodeBase64(exception.Message.ToString());
+            string targetSite = exception.TargetSite.ToString();
+            string method = "WebProgressChanged";
+            PublicMethod.u.ErrorLog(hardwareIdentifiers, encodedExceptionMessage, targetSite, method);
+        }
+    }
+
+
+    private static void WebDoccompleted(object sender, System.Windows.Forms.WebBrowserDocumentCompletedEventArgs e)
+    {
+        try
+        {
+            // 缓存公共路径
+            string appStrUrl = PublicMethod._AppStrUrl;
+            // 获取WebBrowser控件
+            System.Windows.Forms.WebBrowser webBrowser = sender as System.Windows.Forms.WebBrowser;
+
+            // 更新标题
+            var title = webBrowser.DocumentTitle;
+            // Tag holds the tab's key in MTAGMAP, and the same key is compared with _TheCurrent.
+            MTAGMAP[webBrowser.Tag.ToString()].TextBlockTitle.Text = title;
+            MTAGMAP[webBrowser.Tag.ToString()].Border.ToolTip = title;
+
+            // 如果是当前选项卡
+            if (webBrowser.Tag.ToString() == _TheCurrent.ToString())
+            {
+                var ieToolColorfu = _ietool.IEToolColorfu;
+
+                // 判断是否是首页地址并设置URL文本
+                ieToolColorfu.URLText.Text = webBrowser.Url.ToString() == ("file:///" + appStrUrl + "Html/WelcomeYou.html").Replace("\\", "/")
+                    ? "SyvoNiaHome"
+                    : webBrowser.Url.ToString();
+
+                // 设置URLLogo
+                ieToolColorfu.URLLogo.Source = MTAGMAP[webBrowser.Tag.ToString()].ImageLogo.Source;
+
+                // 处理刷新/停止按钮图标
+                if (webBrowser.ReadyState == System.Windows.Forms.WebBrowserReadyState.Interactive ||
+                    webBrowser.ReadyState == System.Windows.Forms.WebBrowserReadyState.Complete)
+                {
+                    Uri iconUri = new Uri(appStrUrl + "Images/WebUrl/sx.png", UriKind.Relative);
+                    ieToolColorfu.Web_stop_breakImage.ImageSource = new BitmapImage(iconUri);
+
+                    ieToolColorfu.Web_stop_break.ToolTip = "刷新当前网页";
+                }
+            }
+
+            // 检测系统版本
+            int majorVersion = System.Environment.OSVersion.Version.Major;
+            // Major version 5 is Windows XP. The default-browser prompt is offered there only when
+            // the https shell default value is not SyvoNia.
+            if (majorVersion == 5)
+            {
+                // XP操作系统处理
+                Microsoft.Win32.RegistryKey httpsShellKey = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(
+                    "https\\shell",
+                    Microsoft.Win32.RegistryKeyPermissionCheck.Default);
+                string valueStr = httpsShellKey.GetValue("").ToString();
+
+                if (valueStr != "SyvoNia")
+                {
+                    var defaultIe = _ietool.DefaultIe;
+
+                    // Only opens the prompt while it is hidden, so a page load does not restart
+                    // the animation.
+                    if (defaultIe.Visibility == System.Windows.Visibility.Hidden)
+                    {
+                        OpenRenderTransform(defaultIe, null);
+                    }
+                }
+            }
+
+            // 更新地址栏记录
+            if (webBrowser.ReadyState == System.Windows.Forms.WebBrowserReadyState.Complete &&
+                e.Url.ToString() == webBrowser.Url.ToString())
+            {
+                PublicMethod.dbc.UrlUpdateInsertDelete(
+                    SqlType.InsertData, 1,
+                    webBrowser.Url.ToString(), webBrowser.DocumentTitle, null);
+            }
+
+            // 检查更新
+            if (SyvoNiaConfiguration._NewUpdate)
+            {
+                var iEToolUpdateVersionBor = _ietool.UpdateVersionBor;
+                // Hidden check avoids appending the notes again on later page loads, since Inlines
+                // is never cleared.
+                if (iEToolUpdateVersionBor.Visibility == System.Windows.Visibility.Hidden)
+                {
+                    // Update notes are separated by '^', and each note gets its own line.
+                    string[] versions = SyvoNiaConfiguration._NewUpdateUrl.Split('^');
+                    var iEToolUpdateVersionText = _ietool.UpdateVersionText;
+
+                    for (int i = 0; i < versions.Length; i++)
+                    {
+                        iEToolUpdateVersionText.Inlines.Add(new System.Windows.Documents.Run(versions[i]));
+                        iEToolUpdateVersionText.Inlines.Add(new System.Windows.Documents.LineBreak());
+                    }
+
+                    _ietool.UpdateVersion.Text = SyvoNiaConfiguration._Version1 + "." +
+                                        SyvoNiaConfiguration._Version2 + "." +
+                                        SyvoNiaConfiguration._Version3 + "." +
+                                        SyvoNiaConfiguration._Version4 + " 版本更新说明";
+
+                    OpenRenderTransform(iEToolUpdateVersionBor, null);
+                }
+            }
+        }
+        catch (Exception ex)
+        {
+            string hardwareInfo = PublicMethod.com.GetCpuID() + PublicMethod.com.GetMacAddress();
+            string errorMessage = PublicMethod.EncodeBase64(ex.Message.ToString());
+            string targetSite = ex.TargetSite.ToString();
+
+            PublicMethod.u.ErrorLog(
+                hardwareInfo,
+                errorMessage,
+                targetSite,
+                "WebDoccompleted");
+        }
+    }
+
+    /// <summary>
+    /// Shows OpenUI and hides HeidUI; either may be null. With window effects off both changes are
+    /// immediate; otherwise OpenUI grows from half size over 90 ms and HeidUI shrinks over 200 ms.
+    /// </summary>
+    public static void OpenRenderTransform(System.Windows.UIElement OpenUI, System.Windows.UIElement HeidUI)
+    {
+
+        try
+        {
+            if (!SyvoNiaConfiguration._WindowEffects)
+            {
+                if (OpenUI != null)
+                {
+                    OpenUI.Visibility = System.Windows.Visibility.Visible;
+                }
+                if (HeidUI != null)
+                {
+                    HeidUI.Visibility = System.Windows.Visibility.Hidden;
+                }
+                return;
+            }
+            if (OpenUI != null)
+            {
+                // Made visible before the animation starts so the growing scale can be seen.
+                OpenUI.Visibility = System.Windows.Visibility.Visible;
+                ScaleTransform scaleTransform = new ScaleTransform(1.0, 1.0);
+                Duration duration = new Duration(TimeSpan.FromMilliseconds(90));
+                DoubleAnimation animation = new DoubleAnimation(0.5, 1.0, duration);
+                
+                OpenUI.RenderTransform = scaleTransform;
+                // One DoubleAnimation drives both axes so the element scales evenly.
+                scaleTransform.BeginAnimation(ScaleTransform.ScaleYProperty, animation);
+                scaleTransform.BeginAnimation(ScaleTransform.ScaleXProperty, animation);
+            }
+            if (HeidUI != null)
+            {
+
+                ScaleTransform scaleTransform = new ScaleTransform(1.0, 1.0);
+                Duration duration = new Duration(TimeSpan.FromMilliseconds(200));
+                DoubleAnimation animation = new DoubleAnimation(1, 0.5, duration);
+                
+                HeidUI.RenderTransform = scaleTransform;
+                // HeidUI stays visible while it shrinks and is hidden only when the animation
+                // completes.
+                animation.Completed += new System.EventHandler(HeidUIAnimation);
+                scaleTransform.BeginAnimation(ScaleTransform.ScaleYProperty, animation);
+                scaleTransform.BeginAnimation(ScaleTransform.ScaleXProperty, animation);
+            }
+
+            void HeidUIAnimation(object o , EventArgs c)
+            {
+                HeidUI.Visibility = System.Windows.Visibility.Hidden;
+            }
+        }
+        catch (Exception ex)
+        {
+            PublicMethod.u.ErrorLog(PublicMethod.com.GetCpuID() + PublicMethod.com.GetMacAddress(), PublicMethod.EncodeBase64(ex.Message.ToString()), ex.TargetSite.ToString(), "OpenRenderTransform");
+        }
+    }
+    
+    /// <summary>
+    /// Slides a WinForms browser host out of view. Only when the OS major version is above 5 is it
+    /// animated; otherwise it is moved at once.
+    /// </summary>
+    public static void MoveShiftOut(System.Windows.Forms.Integration.WindowsFormsHost Transfer)
+    {
+        if (System.Environment.OSVersion.Version.Major > 5)
+        {
+            // Slides left by exactly its own width, e.g. a host 800 wide animates Canvas.Left to
+            // -800, just clear of the visible area.
+            NewTag.doubleAnimation.To = new double?(-Transfer.ActualWidth);
+            NewTag.doubleAnimation.Duration = TimeSpan.FromSeconds(0.2);
+            NewTag.doubleAnimation.AccelerationRatio = 0.8;
+            NewTag.doubleAnimation.DecelerationRatio = 0.1;
+            // FillBehavior.Stop drops the animated value when the slide ends; the Completed
+            // handler then pins Left off-screen at the window width so the host does not jump
+            // back.
+            NewTag.doubleAnimation.FillBehavior = System.Windows.Media.Animation.FillBehavior.Stop;
+            // Completed is added to a shared static animation on every call and never removed, so
+            // each later completion of this object (including from MoveShiftIn) runs every handler
+            // added so far.
+            NewTag.doubleAnimation.Completed += new EventHandler(NewTag.MoveShiftOutAnimation);
+            Transfer.BeginAnimation(Canvas.LeftProperty, NewTag.doubleAnimation);
+            return;
+        }
+        // This fallback and the completion handler move the main window's web_wform, not the
+        // Transfer argument.
+        Canvas.SetLeft(NewTag._syvonia.web_wform, NewTag._syvonia.ActualWidth);
+    }
+
+    private static void MoveShiftOutAnimation(object sender, EventArgs e)
+    {
+        Canvas.SetLeft(NewTag._syvonia.web_wform, NewTag._syvonia.ActualWidth);
+    }
+
+    /// <summary>
+    /// Brings a browser host back to Left 0, animated only when the OS major version is above 5.
+    /// </summary>
+    public static void MoveShiftIn(System.Windows.Forms.Integration.WindowsFormsHost Transfer)
+    {
+        if (System.Environment.OSVersion.Version.Major > 5)
+        {
+            NewTag.doubleAnimation.To = new double?(0.0);
+            NewTag.doubleAnimation.Duration = TimeSpan.FromSeconds(0.2);
+            NewTag.doubleAnimation.AccelerationRatio = 0.8;
+            NewTag.doubleAnimation.DecelerationRatio = 0.1;
+            // HoldEnd keeps Left at 0 after the slide. It reuses the same static animation as
+            // MoveShiftOut, so handlers attached there also fire when this one completes.
+            NewTag.doubleAnimation.FillBehavior = System.Windows.Media.Animation.FillBehavior.HoldEnd;
+            Transfer.BeginAnimation(Canvas.LeftProperty, NewTag.doubleAnimation);
+            return;
+        }
+        Canvas.SetLeft(Transfer, 0.0);
+    }
+    private delegate void NewTagDelegate();
+    private delegate void TagButCkDelegate(dynamic sender);
+    private delegate void TagEscBut(System.Windows.Forms.WebBrowser web);
+}
