@@ -1,0 +1,11 @@
+CREATE TABLE RecordType (RTID int PRIMARY KEY, RTName nvarchar(50));
+INSERT INTO RecordType (RTID, RTName) VALUES (1, '历史记录');
+INSERT INTO RecordType (RTID, RTName) VALUES (4, '快速导航');
+CREATE TABLE WebsiteRecord (WRID int IDENTITY(1,1) PRIMARY KEY, WRTitle nvarchar(4000), WRUrl nvarchar(4000), RTID int, WRLoGo image, WRNum int DEFAULT 1);
+CREATE TABLE Skin (SID int PRIMARY KEY, SbackgroundThumbnail image, SbackgroundRight image, SbackgroundCentre image, SbackgroundLeft image, SbackgroundWebBack image, SbackgroundWebGoForward image, SbackgroundWebPrincipalSheet image, SbackgroundWebFavorite image, SbackgroundThemeColour nvarchar(20), STextColour nvarchar(20));
+CREATE TABLE IEConfiguration (CID int PRIMARY KEY, SID int, WindowHeight float, WindowWidth float, WindowLeft float, WindowTop float, [WindowStatus ] int, IeToolIeToolControlState int, NewUpdate int, NewUpdateUrl ntext, Version1 int, Version2 int, Version3 int, Version4 int, DefaultHome nvarchar(500), PacketType int, WindowEffects int, ButtonEffects int, NewTagMode int, PageAccessMode int, MultipleTagClosed int);
+INSERT INTO IEConfiguration (CID, SID, WindowHeight, WindowWidth, WindowLeft, WindowTop, [WindowStatus ], IeToolIeToolControlState, NewUpdate, NewUpdateUrl, Version1, Version2, Version3, Version4, DefaultHome, PacketType, WindowEffects, ButtonEffects, NewTagMode, PageAccessMode, MultipleTagClosed) VALUES (1, 1, 700, 1100, 100, 60, 0, 1, 0, '', 1, 0, 0, 0, 'SyvoNiaHome', 0, 1, 1, 0, 0, 0);
+CREATE TABLE SearchEngine (SEID int PRIMARY KEY, SEName nvarchar(50), SEUrl nvarchar(500), SETypeID int);
+INSERT INTO SearchEngine (SEID, SEName, SEUrl, SETypeID) VALUES (1, '网页', '', 0);
+INSERT INTO SearchEngine (SEID, SEName, SEUrl, SETypeID) VALUES (2, '百度', 'http://www.baidu.com/s?wd=', 1);
+INSERT INTO SearchEngine (SEID, SEName, SEUrl, SETypeID) VALUES (3, '必应', 'http://cn.bing.com/search?q=', 1);
