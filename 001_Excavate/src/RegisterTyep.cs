@@ -1,0 +1,9 @@
+/// <summary>
+/// 使用状态类型
+/// </summary>
+public enum RegisterTyep
+{
+    Start,
+    Upgrade,
+    Exit
+}
