@@ -23,7 +23,7 @@ namespace Excavate.Tests
         public UserAddTests()
         {
             Directory.CreateDirectory(data);
-            server = new StatisticsServer("http://127.0.0.1:18081/", data);
+            server = new StatisticsServer(data, "http://127.0.0.1:18081/");
             server.Start();
             Registry.CurrentUser.DeleteSubKeyTree("Syvonia", false);
         }

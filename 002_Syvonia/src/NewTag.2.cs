@@ -6,11 +6,8 @@ using System.Windows.Forms;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
-using ShowHighlight;
 using System.Windows.Media.Animation;
 using System.Web;
-using Excavate.IE;
-using ExMessageboxV;
 using System.Windows.Forms.Integration;
 
 
@@ -73,12 +70,12 @@ public static partial class NewTag
                 // icon.
                 if (MTAGMAP[sender.Uid].WebBrowser.ReadyState == WebBrowserReadyState.Complete)
                 {
-                    _ietool.IEToolColorfu.Web_stop_breakImage.ImageSource = new BitmapImage(new Uri(PublicMethod._AppStrUrl + @"Images/WebUrl/sx.png",UriKind.Relative));
+                    _ietool.IEToolColorfu.Web_stop_breakImage.ImageSource = new BitmapImage(new Uri(PublicMethod._AppStrUrl + @"Images/WebUrl/sx.png",UriKind.Absolute));
                     _ietool.IEToolColorfu.Web_stop_break.ToolTip = "刷新当前网页";
                 }
                 else
                 {
-                    _ietool.IEToolColorfu.Web_stop_breakImage.ImageSource = new BitmapImage(new Uri(PublicMethod._AppStrUrl + @"Images/WebUrl/tz.png", UriKind.Relative));
+                    _ietool.IEToolColorfu.Web_stop_breakImage.ImageSource = new BitmapImage(new Uri(PublicMethod._AppStrUrl + @"Images/WebUrl/tz.png", UriKind.Absolute));
                     _ietool.IEToolColorfu.Web_stop_break.ToolTip = "停止当前网页";
                 }
             }

@@ -78,7 +78,7 @@ public static partial class NewTag
                 if (webBrowser.ReadyState == System.Windows.Forms.WebBrowserReadyState.Interactive ||
                     webBrowser.ReadyState == System.Windows.Forms.WebBrowserReadyState.Complete)
                 {
-                    Uri iconUri = new Uri(appStrUrl + "Images/WebUrl/sx.png", UriKind.Relative);
+                    Uri iconUri = new Uri(appStrUrl + "Images/WebUrl/sx.png", UriKind.Absolute);
                     ieToolColorfu.Web_stop_breakImage.ImageSource = new BitmapImage(iconUri);
 
                     ieToolColorfu.Web_stop_break.ToolTip = "刷新当前网页";
@@ -115,7 +115,7 @@ public static partial class NewTag
                 e.Url.ToString() == webBrowser.Url.ToString())
             {
                 PublicMethod.dbc.UrlUpdateInsertDelete(
-                    SqlType.InsertData, 1,
+                    SqlType.新建, 1,
                     webBrowser.Url.ToString(), webBrowser.DocumentTitle, null);
             }
 
@@ -245,14 +245,14 @@ public static partial class NewTag
             Transfer.BeginAnimation(Canvas.LeftProperty, NewTag.doubleAnimation);
             return;
         }
-        // This fallback and the completion handler move the main window's web_wform, not the
+        // This fallback and the completion handler move the main window's _web_wfh, not the
         // Transfer argument.
-        Canvas.SetLeft(NewTag._syvonia.web_wform, NewTag._syvonia.ActualWidth);
+        Canvas.SetLeft(NewTag._syvonia._web_wfh, NewTag._syvonia.ActualWidth);
     }
 
     private static void MoveShiftOutAnimation(object sender, EventArgs e)
     {
-        Canvas.SetLeft(NewTag._syvonia.web_wform, NewTag._syvonia.ActualWidth);
+        Canvas.SetLeft(NewTag._syvonia._web_wfh, NewTag._syvonia.ActualWidth);
     }
 
     /// <summary>

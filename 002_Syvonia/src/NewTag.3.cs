@@ -57,7 +57,7 @@ public static partial class NewTag
 			// Only the active tab changes the shared toolbar button.
 			if (_TheCurrent == Convert.ToInt32(webBrowser.Tag))
 			{
-				_ietool.IEToolColorfu.Web_stop_breakImage.ImageSource = new BitmapImage(new Uri(PublicMethod._AppStrUrl + "Images/WebUrl/tz.png", System.UriKind.Relative));
+				_ietool.IEToolColorfu.Web_stop_breakImage.ImageSource = new BitmapImage(new Uri(PublicMethod._AppStrUrl + "Images/WebUrl/tz.png", System.UriKind.Absolute));
 				_ietool.IEToolColorfu.Web_stop_break.ToolTip = "停止当前网页";
 			}
 		}

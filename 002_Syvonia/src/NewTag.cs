@@ -1,4 +1,3 @@
-using TaldaDorAws;
 using Syvonia;
 using Syvonia.Model;
 using Microsoft.Win32;
@@ -355,12 +354,12 @@ public static partial class NewTag
                 // Gridwp and child 0 of Gridwp is always the tab's Border.
                 gd = VisualTreeHelper.GetParent(sender as Image) as Grid;
                 TagBor = VisualTreeHelper.GetChild(gd, 0) as Border;
-                number = _ietool.IEToolColorfu.tagSet.Children.IndexOf(gd);
+                number = _ietool.IEToolColorfu.tagSet.Children.IndexOf(gd) + 1;
             }
             else
             {
                 gd = VisualTreeHelper.GetParent(TagBor) as Grid;
-                number = _ietool.IEToolColorfu.tagSet.Children.IndexOf(gd);
+                number = _ietool.IEToolColorfu.tagSet.Children.IndexOf(gd) + 1;
             }
 
             // The last remaining tab is never removed. It is sent back to the configured home page
@@ -404,10 +403,10 @@ public static partial class NewTag
                 if (nextNumber == 0) _next = null;
                 else
                 {
-                    _next = VisualTreeHelper.GetChild(_ietool.IEToolColorfu.tagSet, nextNumber) as Grid;
+                    _next = VisualTreeHelper.GetChild(_ietool.IEToolColorfu.tagSet, nextNumber - 1) as Grid;
                 }
 
-                _temporary = VisualTreeHelper.GetChild(_ietool.IEToolColorfu.tagSet, number) as Grid;
+                _temporary = VisualTreeHelper.GetChild(_ietool.IEToolColorfu.tagSet, number - 1) as Grid;
 
                 if (_next != null)
                     _TheCurrent = Convert.ToInt32(_next.Uid);

@@ -51,6 +51,13 @@ namespace Syvonia.Model
         }
         private Image _ImagBut = new Image();
 
+        public ExtendedWebBrowser WebBrowser
+        {
+            get { return _WebBrowser; }
+            set { _WebBrowser = value; }
+        }
+        private ExtendedWebBrowser _WebBrowser = new ExtendedWebBrowser();
+
         /// <summary>
         /// Unlike the controls, this starts null and stays so until a caller sets it, so readers
         /// must check it.
