@@ -139,6 +139,23 @@ namespace Excavate.Tests
         }
 
         [Fact]
+        public void FreshDatabase_WithoutItsSchema_IsNotLeftHalfBuilt()
+        {
+            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DB");
+            File.Delete(Path.Combine(folder, "SyvoNia.sdf"));
+            File.Move(Path.Combine(folder, "SyvoNia.sql"), Path.Combine(folder, "SyvoNia.sql.away"));
+            try
+            {
+                Assert.Throws<FileNotFoundException>(() => new LoadingDBData());
+                Assert.False(File.Exists(Path.Combine(folder, "SyvoNia.sdf")));
+            }
+            finally
+            {
+                File.Move(Path.Combine(folder, "SyvoNia.sql.away"), Path.Combine(folder, "SyvoNia.sql"));
+            }
+        }
+
+        [Fact]
         public void Configuration_StoresWindowToolbarAndUpdateState()
         {
             dbc.SetWindowTopLeftMaxStatus(600, 900, 30, 40, true, true, false, true, false, true, false);
