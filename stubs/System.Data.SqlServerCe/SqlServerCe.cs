@@ -24,11 +24,6 @@ namespace System.Data.SqlServerCe
             Sqlite.Open();
         }
 
-        public void Close()
-        {
-            Sqlite.Close();
-        }
-
         public void Dispose()
         {
             Sqlite.Dispose();
