@@ -96,9 +96,9 @@ namespace Syvonia
         {
             _web_wfh.Width = _web_wfh1.Width = WebCanvas.ActualWidth;
             _web_wfh.Height = _web_wfh1.Height = WebCanvas.ActualHeight;
-            if (Canvas.GetLeft(_web_wfh) > 0)
+            if ((double)_web_wfh.ReadLocalValue(Canvas.LeftProperty) > 0)
                 Canvas.SetLeft(_web_wfh, ActualWidth);
-            if (Canvas.GetLeft(_web_wfh1) > 0)
+            if ((double)_web_wfh1.ReadLocalValue(Canvas.LeftProperty) > 0)
                 Canvas.SetLeft(_web_wfh1, ActualWidth);
         }
 
