@@ -298,6 +298,13 @@ namespace DrataVik
                     try
                     {
                     
+                        if (th.IsAlive)
+                        {
+                            if (borzttext.Text == "继续")
+                                th.Resume();
+                            th.Abort();
+                            th.Join();
+                        }
                             AttachmentMap.UnregisterName(wpwc.Name);
                             AttachmentMap.Children.Remove(wpwc);
                         File.Delete(wpkjjh.Uid);
@@ -575,6 +582,7 @@ namespace DrataVik
         private delegate void DelegateStartTheDownload(string id);
         private void Delegate_StartTheDownload(string id)
         {
+            if (AttachmentMap.FindName(id + "wpwc") == null) return;
             WrapPanel wpkjjh = AttachmentMap.FindName(id + "wpwc") as WrapPanel;
             TextBlock borzt = wpkjjh.FindName(id + "borzttext") as TextBlock;
             borzt.Text = "暂停";
@@ -582,6 +590,7 @@ namespace DrataVik
         private delegate void DelegateDownloading(long lStartPos,string id);
         private void Delegate_Downloading(long lStartPos, string id)
         {
+            if (AttachmentMap.FindName(id + "wpwc") == null) return;
 
             WrapPanel wpkjjh = AttachmentMap.FindName(id + "wpwc") as WrapPanel;
             ProgressBar pb = wpkjjh.FindName(id + "pb") as ProgressBar;
@@ -609,6 +618,7 @@ namespace DrataVik
         private delegate void DelegateDownloadIsComplete(string id);
         private void Delegate_DownloadIsComplete(string id)
         {
+            if (AttachmentMap.FindName(id + "wpwc") == null) return;
 
             WrapPanel wpkjjh = AttachmentMap.FindName(id+"wpwc") as WrapPanel;
             ProgressBar pb = wpkjjh.FindName(id+"pb") as ProgressBar;
@@ -629,6 +639,7 @@ namespace DrataVik
         private delegate void DelegateDownloadSpeed(string id, int sl);
         private void Delegate_DownloadSpeed(string id, int sl)
         {
+            if (AttachmentMap.FindName(id + "wpwc") == null) return;
             WrapPanel wpkjjh = AttachmentMap.FindName(id+"wpwc") as WrapPanel;
             TextBlock _xzsd = wpkjjh.FindName(id+"_xzsd") as TextBlock;
             int ssl = sl / 1024;
@@ -637,6 +648,7 @@ namespace DrataVik
         private delegate void DelegateError(string id,string error);
         private void Delegate_Error(string id, string error)
         {
+            if (AttachmentMap.FindName(id + "wpwc") == null) return;
             MessageBox.Show(error);
              WrapPanel wpkjjh = AttachmentMap.FindName(id+"wpwc") as WrapPanel;
              TextBlock _Type = wpkjjh.FindName(id+"_Type") as TextBlock;
