@@ -582,17 +582,17 @@ namespace DrataVik
         private delegate void DelegateStartTheDownload(string id);
         private void Delegate_StartTheDownload(string id)
         {
-            if (AttachmentMap.FindName(id + "wpwc") == null) return;
             WrapPanel wpkjjh = AttachmentMap.FindName(id + "wpwc") as WrapPanel;
+            if (wpkjjh == null) return;
             TextBlock borzt = wpkjjh.FindName(id + "borzttext") as TextBlock;
             borzt.Text = "暂停";
         }
         private delegate void DelegateDownloading(long lStartPos,string id);
         private void Delegate_Downloading(long lStartPos, string id)
         {
-            if (AttachmentMap.FindName(id + "wpwc") == null) return;
 
             WrapPanel wpkjjh = AttachmentMap.FindName(id + "wpwc") as WrapPanel;
+            if (wpkjjh == null) return;
             ProgressBar pb = wpkjjh.FindName(id + "pb") as ProgressBar;
             TextBlock _Type = wpkjjh.FindName(id + "_Type") as TextBlock;
             TextBlock name_Size = wpkjjh.FindName(id + "_Size") as TextBlock;
@@ -618,9 +618,9 @@ namespace DrataVik
         private delegate void DelegateDownloadIsComplete(string id);
         private void Delegate_DownloadIsComplete(string id)
         {
-            if (AttachmentMap.FindName(id + "wpwc") == null) return;
 
             WrapPanel wpkjjh = AttachmentMap.FindName(id+"wpwc") as WrapPanel;
+            if (wpkjjh == null) return;
             ProgressBar pb = wpkjjh.FindName(id+"pb") as ProgressBar;
             TextBlock _Type = wpkjjh.FindName(id+"_Type") as TextBlock;
             TextBlock _xzsd = wpkjjh.FindName(id + "_xzsd") as TextBlock;
@@ -639,8 +639,8 @@ namespace DrataVik
         private delegate void DelegateDownloadSpeed(string id, int sl);
         private void Delegate_DownloadSpeed(string id, int sl)
         {
-            if (AttachmentMap.FindName(id + "wpwc") == null) return;
             WrapPanel wpkjjh = AttachmentMap.FindName(id+"wpwc") as WrapPanel;
+            if (wpkjjh == null) return;
             TextBlock _xzsd = wpkjjh.FindName(id+"_xzsd") as TextBlock;
             int ssl = sl / 1024;
             _xzsd.Text = ssl + "KB/s";
