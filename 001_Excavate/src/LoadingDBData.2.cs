@@ -449,10 +449,10 @@ namespace Excavate
                    iMultipleTagClosed = 0;
                }
                 #endregion
-                // Doubles are formatted with the current culture, so a decimal comma such as 10,5
-                // would break the column list. The column name [WindowStatus ] keeps its trailing
-                // space inside the brackets.
-                pdb.GetState(string.Format(@"UPDATE  IEConfiguration SET WindowHeight = {0}, WindowWidth = {1}, WindowLeft = {2}, WindowTop = {3}, [WindowStatus ] = {4} where CID=1", WindowHeight, WindowWidth, left, top, maxStatus));
+                // Doubles are formatted with the invariant culture, so a decimal comma such as
+                // 10,5 cannot break the column list. The column name [WindowStatus ] keeps its
+                // trailing space inside the brackets.
+                pdb.GetState(string.Format(System.Globalization.CultureInfo.InvariantCulture, @"UPDATE  IEConfiguration SET WindowHeight = {0}, WindowWidth = {1}, WindowLeft = {2}, WindowTop = {3}, [WindowStatus ] = {4} where CID=1", WindowHeight, WindowWidth, left, top, maxStatus));
                 // This second update has no CID filter and applies to every configuration row,
                 // unlike the window geometry above.
                 pdb.GetState(string.Format(@"UPDATE  IEConfiguration SET PacketType ={0}, WindowEffects ={1}, ButtonEffects ={2}, NewTagMode ={3}, PageAccessMode ={4}, MultipleTagClosed ={5}", iPacketType, iWindowEffects, iButtonEffects, iNewTagMode, iPageAccessMode, iMultipleTagClosed));

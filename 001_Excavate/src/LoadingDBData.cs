@@ -338,7 +338,7 @@ namespace Excavate
                     WindowStatus = 0;
                 // Placeholder order differs from parameter order: left fills WindowLeft at {2} and
                 // top fills WindowTop at {3}.
-                pdb.GetState(string.Format("UPDATE  IEConfiguration SET WindowHeight = {0}, WindowWidth = {1}, WindowLeft = {2}, WindowTop = {3}, [WindowStatus ] = {4} where CID=1", WindowHeight, WindowWidth, left, top, WindowStatus));
+                pdb.GetState(string.Format(System.Globalization.CultureInfo.InvariantCulture, "UPDATE  IEConfiguration SET WindowHeight = {0}, WindowWidth = {1}, WindowLeft = {2}, WindowTop = {3}, [WindowStatus ] = {4} where CID=1", WindowHeight, WindowWidth, left, top, WindowStatus));
             }
             catch (Exception)
             {

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Excavate;
@@ -171,6 +172,21 @@ namespace Excavate.Tests
             Assert.Equal(new[] { 1, 0, 1, 0, 1, 0 }, new[] { "PacketType", "WindowEffects", "ButtonEffects", "NewTagMode", "PageAccessMode", "MultipleTagClosed" }.Select(n => Convert.ToInt32(c[n])).ToArray());
             Assert.Equal(0, Convert.ToInt32(c["IeToolIeToolControlState"]));
             Assert.Equal(0, Convert.ToInt32(c["NewUpdate"]));
+
+            // A fractional size or place, saved where the decimal separator is a comma.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                dbc.SetWindowTopLeftMaxStatus(600.5, 900.25, 30.5, 40.75, false, true, false, true, false, true, false);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+            c = dbc.GetSyvoNiaConfiguration().Rows[0];
+            Assert.Equal(new[] { 600.5, 900.25, 30.5, 40.75 }, new[] { "WindowHeight", "WindowWidth", "WindowTop", "WindowLeft" }.Select(n => Convert.ToDouble(c[n])).ToArray());
+            Assert.Equal(0, Convert.ToInt32(c["WindowStatus "]));
         }
 
         [Fact]
