@@ -16,7 +16,6 @@ namespace Excavate
     {
         SyvoniaWSDL UserWSDL = new SyvoniaWSDL();
         Computer com = new Computer();
-        private RegisterTyep rt;
         /// <summary>
         /// 发送软件安装统计
         /// </summary>
@@ -66,7 +65,8 @@ namespace Excavate
                 // with no default value makes ToString throw, and the error is swallowed below.
                 string Ditch = "1";
                 if (rkBaseKeySubKey != null)
-                    Ditch = rkBaseKeySubKey.GetValue("").ToString();
+                    using (rkBaseKeySubKey)
+                        Ditch = rkBaseKeySubKey.GetValue("").ToString();
                 // The client identity is CPU id concatenated with MAC address.
                 uR = UserWSDL.intjAdd(com.GetCpuID() + com.GetMacAddress(), com.GetIPAddress(), Ditch, com.GetIeVerseion(), com.GetSystemVerson(), address);
                 if (uR == "1")//"1" 成功
@@ -96,12 +96,11 @@ namespace Excavate
                 // quits at once without reporting.
                 if (processes.Length == 1)
                 {
-                    // The type goes through a field because ThreadStart takes no argument. A
-                    // second call before Use reads it could overwrite the value.
-                    rt = rtype;
-                    Thread thr = new Thread(new ThreadStart(Use));
+                    // The type goes to the thread as its argument, so a second call cannot change
+                    // the type that an earlier thread reports.
+                    Thread thr = new Thread(new ParameterizedThreadStart(Use));
                     thr.IsBackground = true;
-                    thr.Start();
+                    thr.Start(rtype);
                 }
                 else
                 {
@@ -119,8 +118,9 @@ namespace Excavate
         /// <summary>
         /// 记录使用状态 参数多种时用线程传入参数
         /// </summary>
-        private void Use()
+        private void Use(object rtype)
         {
+            RegisterTyep rt = (RegisterTyep)rtype;
             try
             {
                 switch (rt)

@@ -54,10 +54,9 @@ namespace Excavate
             }
             catch (Exception)
             {
-                throw;
+                // Dropped: rethrown on this background thread it would end the browser.
             }
         }
-        RegisterTyep rt;
         public void UserDayRegister(RegisterTyep rtype)
         {
             try
@@ -66,10 +65,9 @@ namespace Excavate
                 // Usage is reported only when this is the single SyvoNia process. With other
                 // instances running, an exit request ends this process without reporting.
                 if (plist.Length == 1) {
-                    rt = rtype;
-                    Thread thread = new Thread(new ThreadStart(Use));
+                    Thread thread = new Thread(new ParameterizedThreadStart(Use));
                     thread.IsBackground = true;
-                    thread.Start();
+                    thread.Start(rtype);
                 }
                 else if (RegisterTyep.退出 == rtype) {
                     System.Environment.Exit(0);
@@ -79,8 +77,9 @@ namespace Excavate
             {
             }
         }
-        private void Use()
+        private void Use(object rtype)
         {
+            RegisterTyep rt = (RegisterTyep)rtype;
             try
             {
                 switch (rt)
