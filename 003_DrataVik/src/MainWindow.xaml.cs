@@ -96,14 +96,14 @@ namespace DrataVik
                  hwndSource.AddHook(new HwndSourceHook(WndProc));
                  if (Environment.GetCommandLineArgs().Length >= 2)
                  {
-                     Thread thread = new Thread(new ThreadStart(FilesDownload));
+                     Thread thread = new Thread(new ParameterizedThreadStart(FilesDownload));
                      string[] zfdPath;
                      if (Environment.GetCommandLineArgs().Length > 2)
                      {
                          string canshu1 = "";
                          for (int i = 1; i < Environment.GetCommandLineArgs().Length; i++)
                          {
-                             canshu1 += Environment.GetCommandLineArgs()[i];
+                             canshu1 += (i > 1 ? " " : "") + Environment.GetCommandLineArgs()[i];
                          }
                          zfdPath = canshu1.Split('|');
                      }
@@ -121,7 +121,7 @@ namespace DrataVik
                      _ADID = AddAttachmentDownload(_Url, _Name, _Path, _File, _Size, _Type, thread);
                      thread.SetApartmentState(ApartmentState.STA);
                      thread.IsBackground = true;
-                     thread.Start();
+                     thread.Start(new string[] { _ADID, _Url, _File, _Name, _Path });
                  }
              }
              catch (Exception ex)
@@ -166,7 +166,7 @@ namespace DrataVik
                  if (msg == MessageHelper.WM_COPYDATA)       // 处理消息 
                  {
                      this.Activate();
-                     Thread thread = new Thread(new ThreadStart(FilesDownload));
+                     Thread thread = new Thread(new ParameterizedThreadStart(FilesDownload));
                      CopyDataStruct mystr = (CopyDataStruct)Marshal.PtrToStructure(lParam, typeof(CopyDataStruct));
                      string[] zfdPath = mystr.lpData.Split('|');
                      _Url = zfdPath[0];//地址
@@ -178,7 +178,7 @@ namespace DrataVik
                      _ADID = AddAttachmentDownload(_Url, _Name, _Path, _File, _Size, _Type, thread);
                      thread.SetApartmentState(ApartmentState.STA);
                      thread.IsBackground = true;
-                     thread.Start();
+                     thread.Start(new string[] { _ADID, _Url, _File, _Name, _Path });
                  }
                  return hwnd;
              }
@@ -260,6 +260,10 @@ namespace DrataVik
                         MessageBox.Show("正在连接中...");
                         return;
                     }
+                    else if (!th.IsAlive)
+                    {
+                        return;
+                    }
                    else  if (borzttext.Text == "暂停")
                    {
                         th.Suspend();
@@ -338,7 +342,7 @@ namespace DrataVik
 
                     if (_Type.Text == "下载完成")
                     {
-                        Process.Start("explorer.exe", wpkjjh.Uid);
+                        Process.Start("explorer.exe", "\"" + wpkjjh.Uid + "\"");
                     }
                     else
                     {
@@ -367,7 +371,7 @@ namespace DrataVik
                 bordkwjj.MouseLeftButtonUp += new MouseButtonEventHandler((o,s) =>
                 {
                     ProcessStartInfo psiFile = new ProcessStartInfo("Explorer.exe");
-                    psiFile.Arguments = "/e,/select," + wpkjjh.Uid;
+                    psiFile.Arguments = "/e,/select,\"" + wpkjjh.Uid + "\"";
                     Process.Start(psiFile);
                 });
                 wpkjjh.Children.Add(bordkwjj);
@@ -504,15 +508,20 @@ namespace DrataVik
         /// <summary>
         /// 下载文件
         /// </summary>
-        public void FilesDownload()
+        public void FilesDownload(object download)
         {
-            string id = _ADID;
-            string sLocalFile = _File + "\\" + _Name + "." + _Path; 
+            string[] fields = (string[])download;//ID、地址、目录、名字、格式
+            string id = fields[0];
+            string sLocalFile = fields[2] + "\\" + fields[3] + "." + fields[4]; 
             DelegateDownloading ddDel = new DelegateDownloading(Delegate_Downloading);
             DelegateDownloadSpeed dds = new DelegateDownloadSpeed(Delegate_DownloadSpeed);
             long lStartPos = 0;
            
-            FileStream fs;
+            FileStream fs = null;
+            Stream stream = null;
+            System.Timers.Timer idltimer = null;
+            try
+            {
             if (File.Exists(sLocalFile)) //判断文件是否存在
             {
                 //如果存在使可写
@@ -529,35 +538,32 @@ namespace DrataVik
                 lStartPos = 0;
                 
             }
-            try
-            {
                 HttpWebRequest fileReq = null ;
-                fileReq = ((HttpWebRequest)HttpWebRequest.Create(_Url));
-                HttpWebRequest fileRes = (HttpWebRequest)HttpWebRequest.Create(_Url);
+                fileReq = ((HttpWebRequest)HttpWebRequest.Create(fields[1]));
+                HttpWebRequest fileRes = (HttpWebRequest)HttpWebRequest.Create(fields[1]);
                 if (lStartPos > 0)
-                    fileRes.AddRange((int)lStartPos);
-                Stream stream = fileRes.GetResponse().GetResponseStream();
+                    fileRes.AddRange(lStartPos);
+                stream = fileRes.GetResponse().GetResponseStream();
                 byte[] buffer = new byte[1024];
                 int iSize = 0;
                 iSize = stream.Read(buffer, 0, (int)1024);
                 int sl = 0;
-                System.Timers.Timer idltimer = new System.Timers.Timer(1000);
+                idltimer = new System.Timers.Timer(1000);
                 idltimer.Interval = 1000;
                 idltimer.AutoReset = true;  
                 idltimer.Enabled = true; 
                 idltimer.Elapsed += (o,e)=>
                 {
-                    this.Dispatcher.BeginInvoke(dds,id,sl);
-                    sl = 0;
+                    this.Dispatcher.BeginInvoke(dds,id,Interlocked.Exchange(ref sl, 0));
                 };
                 DelegateStartTheDownload dzxxz = new DelegateStartTheDownload(Delegate_StartTheDownload);
                 this.Dispatcher.BeginInvoke(dzxxz, id);
                 while (iSize > 0) 
                 {
-                    sl+= iSize;
+                    Interlocked.Add(ref sl, iSize);
                     fs.Write(buffer, 0, iSize);
-                    iSize = stream.Read(buffer, 0, 1024);
                     lStartPos += iSize;
+                    iSize = stream.Read(buffer, 0, 1024);
                     this.Dispatcher.BeginInvoke(ddDel, lStartPos, id);
                 }
                 idltimer.AutoReset = false;
@@ -573,7 +579,12 @@ namespace DrataVik
             catch (System.Exception caught)
             {
 
-                fs.Close();
+                if (fs != null)
+                    fs.Close();
+                if (stream != null)
+                    stream.Close();
+                if (idltimer != null)
+                    idltimer.Dispose();
                 DelegateError dee = new DelegateError(Delegate_Error);
                 this.Dispatcher.BeginInvoke(dee, id,caught.Message);
                 
