@@ -92,10 +92,10 @@ public static partial class NewTag
             if (majorVersion == 5)
             {
                 // XP操作系统处理
-                Microsoft.Win32.RegistryKey httpsShellKey = Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(
-                    "https\\shell",
-                    Microsoft.Win32.RegistryKeyPermissionCheck.Default);
-                string valueStr = httpsShellKey.GetValue("").ToString();
+                // Opened only to read; a missing key or default value counts as "".
+                string valueStr;
+                using (Microsoft.Win32.RegistryKey httpsShellKey = Microsoft.Win32.Registry.ClassesRoot.OpenSubKey("https\\shell"))
+                    valueStr = (httpsShellKey?.GetValue("") ?? "").ToString();
 
                 if (valueStr != "SyvoNia")
                 {
@@ -238,16 +238,16 @@ public static partial class NewTag
             // handler then pins Left off-screen at the window width so the host does not jump
             // back.
             NewTag.doubleAnimation.FillBehavior = System.Windows.Media.Animation.FillBehavior.Stop;
-            // Completed is added to a shared static animation on every call and never removed, so
-            // each later completion of this object (including from MoveShiftIn) runs every handler
-            // added so far.
+            // Completed is detached before it is added, so the shared static animation carries
+            // the handler once; it also runs when MoveShiftIn's slide completes.
+            NewTag.doubleAnimation.Completed -= new EventHandler(NewTag.MoveShiftOutAnimation);
             NewTag.doubleAnimation.Completed += new EventHandler(NewTag.MoveShiftOutAnimation);
             Transfer.BeginAnimation(Canvas.LeftProperty, NewTag.doubleAnimation);
             return;
         }
-        // This fallback and the completion handler move the main window's _web_wfh, not the
-        // Transfer argument.
-        Canvas.SetLeft(NewTag._syvonia._web_wfh, NewTag._syvonia.ActualWidth);
+        // This fallback moves the Transfer argument; the completion handler moves the main
+        // window's _web_wfh, the one host whose base Left starts at 0.
+        Canvas.SetLeft(Transfer, NewTag._syvonia.ActualWidth);
     }
 
     private static void MoveShiftOutAnimation(object sender, EventArgs e)
@@ -274,7 +274,7 @@ public static partial class NewTag
         }
         Canvas.SetLeft(Transfer, 0.0);
     }
-    private delegate void NewTagDelegate();
+    private delegate void NewTagDelegate(string url);
     private delegate void TagButCkDelegate(dynamic sender);
     private delegate void TagEscBut(System.Windows.Forms.WebBrowser web);
 }

@@ -67,12 +67,12 @@ public static partial class NewTag
 
             _ietool = ietool;
             _syvonia = syvonia;
-            // The URL goes through a static field and is read later when the dispatcher runs
-            // NewTag_Delegate. The worker thread only queues that call.
+            // The URL goes with the thread to the queued NewTag_Delegate, so each request opens
+            // its own address. The worker thread only queues that call.
             _url = url;
             _thread = new Thread(NewTag_Thread);
             _thread.IsBackground = true;
-            _thread.Start();
+            _thread.Start(url);
         }
         catch (Exception ex)
         {
@@ -80,12 +80,12 @@ public static partial class NewTag
         }
     }
 
-    public static void NewTag_Thread()
+    public static void NewTag_Thread(object url)
     {
         try
         {
             NewTagDelegate newTagDelegate = NewTag_Delegate;
-            _syvonia.Dispatcher.BeginInvoke(newTagDelegate);
+            _syvonia.Dispatcher.BeginInvoke(newTagDelegate, url);
         }
         catch (Exception ex)
         {
@@ -93,7 +93,7 @@ public static partial class NewTag
         }
     }
 
-    public static void NewTag_Delegate()
+    public static void NewTag_Delegate(string url)
     {
         try
         {
@@ -201,7 +201,7 @@ public static partial class NewTag
             tag.WebBrowser.Tag = _webIndex;
             tag.WebBrowser.WebBrowserShortcutsEnabled = true;
             tag.WebBrowser.ScriptErrorsSuppressed = true;
-            tag.WebBrowser.Navigate(PublicMethod.UrlStr(_url));
+            tag.WebBrowser.Navigate(PublicMethod.UrlStr(url));
             tag.WebBrowser.GotFocus += WebGotFocus;
             tag.WebBrowser.DocumentCompleted += WebDoccompleted;
             tag.WebBrowser.ProgressChanged += WebProgressChanged;
@@ -312,12 +312,12 @@ public static partial class NewTag
     private static void Lessen12_01_MouseLeave(object sender, System.Windows.Input.MouseEventArgs e)
     {
 
-        Effects.Lessen15_01((sender as dynamic).RenderTransform);
+        Effects.Lessen12_01((sender as dynamic).RenderTransform);
     }
     private static void Amplify01_12_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
     {
 
-        Effects.Amplify01_15((sender as dynamic).RenderTransform);
+        Effects.Amplify01_12((sender as dynamic).RenderTransform);
     }
 
     private static void TagButTck(object sender, MouseButtonEventArgs e)
@@ -432,7 +432,7 @@ public static partial class NewTag
             WebEsc = tg.WebBrowser;
             _thread = new Thread(WebClear);
             _thread.IsBackground = true;
-            _thread.Start();
+            _thread.Start(WebEsc);
 
         }
         catch (Exception)
@@ -444,10 +444,10 @@ public static partial class NewTag
 
     private static System.Windows.Forms.WebBrowser WebEsc = null;
 
-    public static void WebClear()
+    public static void WebClear(object web)
     {
         TagEscBut tagEsc = WebClear;
-        _syvonia.Dispatcher.BeginInvoke(tagEsc, WebEsc);
+        _syvonia.Dispatcher.BeginInvoke(tagEsc, web);
 
     }
 
