@@ -55,7 +55,7 @@ public static partial class NewTag
                         _ietool.IEToolColorfu.URLText.Text = "SyvoNiaHome";
                     else
                     {
-                        _syvonia._web_wfh.Focus();
+                        (_syvonia._web_wfh.Child == MTAGMAP[sender.Uid].WebBrowser ? _syvonia._web_wfh : _syvonia._web_wfh1).Focus();
                         _ietool.IEToolColorfu.URLText.Text = MTAGMAP[sender.Uid].WebBrowser.Url.ToString();
                     }
                 }

@@ -49,11 +49,15 @@ public static partial class NewTag
 				_url = "http://" + _url;
 			}
 			string[] str = MTAGMAP[webBrowser.Tag.ToString()].WebBrowser.Url.ToString().Split('/');
-			for (int iIndex = 0; iIndex < 3; iIndex++)
+			// An address without "//", such as about:blank, has no site to take an icon from.
+			if (str.Length > 2)
 			{
-				strLogo += str[iIndex] + "/";
+				for (int iIndex = 0; iIndex < 3; iIndex++)
+				{
+					strLogo += str[iIndex] + "/";
+				}
+				MTAGMAP[webBrowser.Tag.ToString()].ImageLogo.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(strLogo + "favicon.ico"));
 			}
-			MTAGMAP[webBrowser.Tag.ToString()].ImageLogo.Source = new System.Windows.Media.Imaging.BitmapImage(new Uri(strLogo + "/favicon.ico"));
 			// Only the active tab changes the shared toolbar button.
 			if (_TheCurrent == Convert.ToInt32(webBrowser.Tag))
 			{
