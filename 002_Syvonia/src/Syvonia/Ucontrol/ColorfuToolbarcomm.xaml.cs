@@ -401,6 +401,10 @@ namespace Syvonia.Ucontrol
                                 Sbackgroundfowardbt = DownloadSkin(SkinP[6] as string);
                                 Sbackgroundhomebt = DownloadSkin(SkinP[7] as string);
                                 Sbackgroundsearchbt = DownloadSkin(SkinP[8] as string);
+                                // A failed download (null) is neither stored nor applied; the next
+                                // click tries again.
+                                if (SbackgroundThumbnail == null || SbackgroundLeft == null || SbackgroundCentre == null || SbackgroundRight == null || Sbackgroundbackbt == null || Sbackgroundfowardbt == null || Sbackgroundhomebt == null || Sbackgroundsearchbt == null)
+                                    return;
                                 // The configuration colours are set before the images are applied.
                                 // But_MouseEnter reads _SbackgroundThemeColour on each hover, so
                                 // button highlights follow the new skin at once.
@@ -491,6 +495,15 @@ namespace Syvonia.Ucontrol
                                 TextBlockTitle.Color = PublicMethod.ToColor(SyvoNiaConfiguration._STextColour);
                             }
 
+                            // The card of the skin in use until now goes back to "downloaded".
+                            foreach (Border UsedBor in NewTag._ietool.Skin_WP.Children)
+                            {
+                                if (UsedBor.Uid == NewTag._ietool.SkinLeft.Uid)
+                                {
+                                    (UsedBor.BorderBrush as SolidColorBrush).Color = PublicMethod.ToColor("#FF153E09");
+                                    UsedBor.ToolTip = "已下载此皮肤";
+                                }
+                            }
                             // This card's border brush is the per-card one created below, so it
                             // can be recoloured in place. SkinLeft.Uid records the current skin
                             // id, and the card builder compares against it to mark the in-use
@@ -610,16 +623,17 @@ namespace Syvonia.Ucontrol
                 SkinUrl = "http://skins.example:8081/theme/Public/bg/" + SkinUrl;
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(SkinUrl);
                 WebResponse webResponse = request.GetResponse();
-                // The array size comes from the response's Content-Length header.
-                byte[] imageBytes = new byte[webResponse.ContentLength];
                 int byteLength = (int)webResponse.ContentLength;
                   webResponse.Close(); 
+                // The array size comes from the response's Content-Length header.
+                byte[] imageBytes = new byte[byteLength];
 
 
 
 
                    HttpWebRequest  request2 = (HttpWebRequest)WebRequest.Create(SkinUrl);
-                    Stream stream = request2.GetResponse().GetResponseStream();
+                    using (Stream stream = request2.GetResponse().GetResponseStream())
+                    {
    
                 int startIndex = 0;
                 // Read may return fewer bytes than asked, so the loop advances by what it got and
@@ -637,6 +651,7 @@ namespace Syvonia.Ucontrol
                     byteLength -= downloadedByteCount;
                 }
                 stream.Close();
+                    }
 
                 return imageBytes;
                 }
@@ -1002,7 +1017,8 @@ namespace Syvonia.Ucontrol
         {
             try
             {
-                if (NewTag._ietool.HistoryBorder.Visibility == Visibility.Visible)
+                // An empty list has no row to step to.
+                if (NewTag._ietool.HistoryBorder.Visibility == Visibility.Visible && NewTag._ietool.HistoryListBox.Items.Count > 0)
                 {
                     // TextChanged is detached while the arrow keys copy a suggestion into the box.
                     // Otherwise setting Text would run a new search, rebuild the list and lose the
@@ -1099,13 +1115,13 @@ namespace Syvonia.Ucontrol
                 MouseDownClick2++;
                 System.Timers.Timer t = new System.Timers.Timer(400);
                 t.Interval = 400;
-                // Elapsed runs on a thread-pool thread, not the dispatcher, so this handler may
-                // only reset the counter and must not touch a UI element. Each click makes its own
-                // timer, and any of them still enabled will reset the count.
+                // Elapsed runs on a thread-pool thread, not the dispatcher, so the reset is posted
+                // to the dispatcher, where the clicks are counted. Each click makes its own timer,
+                // and any of them still enabled will reset the count.
                 t.Elapsed += delegate(object s, ElapsedEventArgs ee)
                 {
                     t.Enabled = false;
-                    MouseDownClick2 = 0;
+                    Dispatcher.BeginInvoke(new Action(() => MouseDownClick2 = 0));
                 };
                 t.Enabled = true;
                 if (MouseDownClick2 % 2 == 0)
