@@ -38,9 +38,11 @@ namespace Syvonia
             InitializeComponent();
             // Bindings use the caller's model, and the Model field is replaced with it.
             this.DataContext=model;
-            // Unlike the parameterless constructor, this one hooks no TextChanged, font-size or
-            // Loaded handlers.
+            // The same TextChanged, font-size and Loaded handlers as the parameterless constructor.
             Model = model;
+            richMain.TextChanged += OnTextChanged;
+            ComboBoxFontSize.SelectionChanged += ComboBoxFontSize_SelectionChanged;
+            this.Loaded += OnLoaded;
         }
         /// <summary>
         /// 构造函数
@@ -111,6 +113,8 @@ namespace Syvonia
                     }
                 } catch(Exception ex) 
                 {
+                    isopen=false;
+                    if(myStream!=null) myStream.Close();
                     MessageBox.Show("错误: 无法从磁盘读取文件。原始错误: "+ex.Message);
                 }
             }
@@ -219,9 +223,8 @@ namespace Syvonia
         /// <param name="e"></param>
         private void OnLoaded(object sender,RoutedEventArgs e)
         {
-            // If no family named 宋体 is installed, FirstOrDefault gives null and no family is
-            // selected.
-            ComboBoxFontFamily.SelectedValue=(ComboBoxFontFamily.ItemsSource as FontFamilySource).FirstOrDefault(p => p.Name=="宋体");
+            // If no family named 宋体 is installed, the first installed family is selected.
+            ComboBoxFontFamily.SelectedValue=(ComboBoxFontFamily.ItemsSource as FontFamilySource).FirstOrDefault(p => p.Name=="宋体")??(ComboBoxFontFamily.ItemsSource as FontFamilySource).FirstOrDefault();
             // Sizes are matched as strings; 12.0 formats as "12", so this selects 12.
             ComboBoxFontSize.SelectedValue=(ComboBoxFontSize.ItemsSource as FontSizeSource).FirstOrDefault(p => p.ToString()=="12");
             // Selects the eighth name, in the order reflection listed the Brushes properties.
