@@ -27,13 +27,16 @@ public static partial class NewTag {
 				NewTag._url = ("http://" + NewTag._url);
 			}
 			string[] split = MTAGMAP[obj.Tag.ToString()].WebBrowser.Url.ToString().Split('/');
-			for (int i = 0; (i < 3); i++) {
-				text = (text + split[i] + "/");
+			// An address without "//", such as about:blank, has no site to take an icon from.
+			if ((split.Length > 2)) {
+				for (int i = 0; (i < 3); i++) {
+					text = (text + split[i] + "/");
+				}
+				MTAGMAP[obj.Tag.ToString()].ImageLogo.Source = new BitmapImage(new Uri(text + "favicon.ico"));
 			}
-			MTAGMAP[obj.Tag.ToString()].ImageLogo.Source = new BitmapImage(new Uri(text + "/favicon.ico"));
 			// Only the tab on show updates the shared stop button.
 			if ((NewTag._TheCurrent == Convert.ToInt32(obj.Tag))) {
-				NewTag._ietool.IEToolColorfu.Web_stop_breakImage.ImageSource = new BitmapImage(new Uri((PublicMethod._AppStrUrl + "Images/WebUrl/tz.png"), System.UriKind.Relative));
+				NewTag._ietool.IEToolColorfu.Web_stop_breakImage.ImageSource = new BitmapImage(new Uri((PublicMethod._AppStrUrl + "Images/WebUrl/tz.png"), System.UriKind.Absolute));
 				NewTag._ietool.IEToolColorfu.Web_stop_break.ToolTip = "停止当前网页";
 			}
 		} catch (System.Exception ex) {

@@ -86,7 +86,7 @@ public static partial class NewTag
                 _ietool.IEToolColorfu.URLLogo.Source = MTAGMAP[wb.Tag.ToString()].ImageLogo.Source;
                 if (wb.ReadyState == WebBrowserReadyState.Interactive || wb.ReadyState == WebBrowserReadyState.Complete)
                 {
-                    _ietool.IEToolColorfu.Web_stop_breakImage.ImageSource = new BitmapImage(new Uri((PublicMethod._AppStrUrl + "Images/WebUrl/sx.png"), UriKind.Relative));
+                    _ietool.IEToolColorfu.Web_stop_breakImage.ImageSource = new BitmapImage(new Uri((PublicMethod._AppStrUrl + "Images/WebUrl/sx.png"), UriKind.Absolute));
                     _ietool.IEToolColorfu.Web_stop_break.ToolTip = "刷新当前网页";
                 }
             }
@@ -96,7 +96,10 @@ public static partial class NewTag
             switch (Environment.OSVersion.Version.Major)
             {
                 case 5:
-                    if (Registry.ClassesRoot.CreateSubKey(@"https\shell", RegistryKeyPermissionCheck.Default).GetValue("").ToString() != "SyvoNia")
+                    // Opened only to read and closed after; a missing key or default value counts
+                    // as "".
+                    using (RegistryKey httpsShell = Registry.ClassesRoot.OpenSubKey(@"https\shell"))
+                    if ((httpsShell?.GetValue("") ?? "").ToString() != "SyvoNia")
                     {
                        
                         if (_ietool.DefaultIe.Visibility == Visibility.Hidden)
@@ -223,14 +226,15 @@ public static partial class NewTag
             doubleAnimation.FillBehavior = FillBehavior.Stop;
             // With FillBehavior.Stop, Left falls back to its base value when the slide ends. The
             // handler then sets it to the window width, so the next slide-in starts from the right
-            // edge.
+            // edge. It is detached before it is added, so the shared animation carries it once.
+            doubleAnimation.Completed -= new EventHandler(MoveShiftOutAnimation);
             doubleAnimation.Completed += new EventHandler(MoveShiftOutAnimation);
             Transfer.BeginAnimation(Canvas.LeftProperty, doubleAnimation);
         }
         else
         {
             // Without the animation the host jumps straight off to the right edge.
-            Canvas.SetLeft(_syvonia._web_wfh, _syvonia.ActualWidth);
+            Canvas.SetLeft(Transfer, _syvonia.ActualWidth);
         }
     }
     /// <summary>

@@ -47,18 +47,22 @@ public static partial class NewTagWeb
             }
 
             string[] websiteurl = MTAGMAP[bsender.Tag.ToString()].WebBrowser.Url.ToString().Split('/');
-            int m = 0;
-            for (m = 0; (m) < (3); m++)
+            // An address without "//", such as about:blank, has no site to take an icon from.
+            if (websiteurl.Length > 2)
             {
-                newurl = newurl + websiteurl[m] + "/";
-            }
+                int m = 0;
+                for (m = 0; (m) < (3); m++)
+                {
+                    newurl = newurl + websiteurl[m] + "/";
+                }
 
-            MTAGMAP[bsender.Tag.ToString()].ImageLogo.Source = new BitmapImage(new Uri(newurl + "/favicon.ico")); //获取LogoUrl
+                MTAGMAP[bsender.Tag.ToString()].ImageLogo.Source = new BitmapImage(new Uri(newurl + "favicon.ico")); //获取LogoUrl
+            }
 
             // Only the active tab resets the shared stop button; Tag must convert to an integer.
             if (_TheCurrent == Convert.ToInt32(bsender.Tag))
             {
-                _ietool.IEToolColorfu.Web_stop_breakImage.ImageSource = new BitmapImage(new Uri(PublicMethod._AppStrUrl + "Images/WebUrl/tz.png", UriKind.Relative));
+                _ietool.IEToolColorfu.Web_stop_breakImage.ImageSource = new BitmapImage(new Uri(PublicMethod._AppStrUrl + "Images/WebUrl/tz.png", UriKind.Absolute));
                 _ietool.IEToolColorfu.Web_stop_break.ToolTip = "停止当前网页";
             }
         }

@@ -48,7 +48,7 @@ public static partial class NewTagWeb
                     }
                     else
                     {
-                        _syvonia._web_wfh.Focus();
+                        (_syvonia._web_wfh.Child == MTAGMAP[sender.Uid].WebBrowser ? _syvonia._web_wfh : _syvonia._web_wfh1).Focus();
                         _ietool.IEToolColorfu.URLText.Text = MTAGMAP[sender.Uid].WebBrowser.Url.ToString();
                     }
                 }
@@ -58,12 +58,12 @@ public static partial class NewTagWeb
                 // A fully loaded page gets the refresh button; otherwise it gets stop.
                 if (MTAGMAP[sender.Uid].WebBrowser.ReadyState == WebBrowserReadyState.Complete)
                 {
-                    _ietool.IEToolColorfu.Web_stop_breakImage.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new Uri(PublicMethod._AppStrUrl + "Images/WebUrl/sx.png", UriKind.Relative));
+                    _ietool.IEToolColorfu.Web_stop_breakImage.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new Uri(PublicMethod._AppStrUrl + "Images/WebUrl/sx.png", UriKind.Absolute));
                     _ietool.IEToolColorfu.Web_stop_break.ToolTip = "刷新当前网页";
                 }
                 else
                 {
-                    _ietool.IEToolColorfu.Web_stop_breakImage.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new Uri(PublicMethod._AppStrUrl + "Images/WebUrl/tz.png", UriKind.Relative));
+                    _ietool.IEToolColorfu.Web_stop_breakImage.ImageSource = new System.Windows.Media.Imaging.BitmapImage(new Uri(PublicMethod._AppStrUrl + "Images/WebUrl/tz.png", UriKind.Absolute));
                     _ietool.IEToolColorfu.Web_stop_break.ToolTip = "停止当前网页";
                 }
             }

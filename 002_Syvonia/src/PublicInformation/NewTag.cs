@@ -65,11 +65,11 @@ namespace PublicInformation
                 _ietool = ietool;
                 _syvonia = syvonia;
                 _url = url;
-                // Only one url is held in the static field; a second call before the dispatched
-                // delegate runs overwrites _url, so both tabs may open the second address.
+                // The url goes with the thread to the dispatched delegate, so a second call
+                // before it runs cannot change the address of the first tab.
                 _thread = new Thread(NewTag_Thread);
                 _thread.IsBackground = true;
-                _thread.Start();
+                _thread.Start(url);
             }
             #region
             catch (Exception ex)
@@ -83,7 +83,7 @@ namespace PublicInformation
         /// 线程挂载  
         /// </summary>  
         /// <returns></returns> 
-        public static void NewTag_Thread()
+        public static void NewTag_Thread(object url)
         {
             try
             {
@@ -91,7 +91,7 @@ namespace PublicInformation
 
                 // BeginInvoke queues tab creation on the UI thread, which owns every WPF element
                 // built there; the background thread itself touches no UI.
-                _syvonia.Dispatcher.BeginInvoke(newTag);//异步调用
+                _syvonia.Dispatcher.BeginInvoke(newTag, url);//异步调用
             }
             #region
             catch (Exception ex)
@@ -105,7 +105,7 @@ namespace PublicInformation
         /// 线程执行函数  
         /// </summary>  
         /// <returns></returns> 
-        public static void NewTag_Delegate()
+        public static void NewTag_Delegate(string url)
         {
             try
             {
@@ -190,7 +190,7 @@ namespace PublicInformation
                 mTag.Border.Child = mTag.Grid;
 
                 //新建WebWindow绘制
-                mTag.WebWindow = new WebWindow(_syvonia.web_wform, _syvonia, _webIndex.ToString(), _url);
+                mTag.WebWindow = new WebWindow(_syvonia.web_wform, _syvonia, _webIndex.ToString(), url);
                 mTag.WebWindow.Show();
                 //获得窗口句柄转windowsForm
                 WindowInteropHelper mywih1 = new WindowInteropHelper(_syvonia);
@@ -334,12 +334,12 @@ namespace PublicInformation
         {
             // dynamic lets this one handler serve any element that exposes RenderTransform; each
             // header is given a ScaleTransform for this.
-            PublicInformation.Effects.Lessen15_01(((dynamic)sender).RenderTransform, SyvoNiaConfiguration._ButtonEffects);
+            PublicInformation.Effects.Lessen12_01(((dynamic)sender).RenderTransform, SyvoNiaConfiguration._ButtonEffects);
         }
 
         private static void Amplify01_12_MouseEnter(object sender, MouseEventArgs e)
         {
-            PublicInformation.Effects.Amplify01_15(((dynamic)sender).RenderTransform, SyvoNiaConfiguration._ButtonEffects);
+            PublicInformation.Effects.Amplify01_12(((dynamic)sender).RenderTransform, SyvoNiaConfiguration._ButtonEffects);
         }
 
         #endregion
@@ -422,11 +422,11 @@ namespace PublicInformation
             {
                 // Passing -1 for both sizes asks Windows to trim the process working set, paging
                 // out what it can; memory is not freed, only moved out of RAM.
-                SetProcessWorkingSetSize(System.Diagnostics.Process.GetCurrentProcess().Handle, -1, -1);
+                SetProcessWorkingSetSize(System.Diagnostics.Process.GetCurrentProcess().Handle, new IntPtr(-1), new IntPtr(-1));
             }
         }
         [DllImport("kernel32.dll", EntryPoint = "SetProcessWorkingSetSize")]
-        private static extern bool SetProcessWorkingSetSize(IntPtr process, int minSize, int maxSize);
+        private static extern bool SetProcessWorkingSetSize(IntPtr process, IntPtr minSize, IntPtr maxSize);
         private static System.Windows.Forms.WebBrowser WebEsc = null;
         public static void WebClear()
         {

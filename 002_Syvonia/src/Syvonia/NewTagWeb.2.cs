@@ -83,7 +83,7 @@ namespace Syvonia
                     //停止网页
                     if (Web.ReadyState == WebBrowserReadyState.Interactive || Web.ReadyState == WebBrowserReadyState.Complete)
                     {
-                        _ietool.IEToolColorfu.Web_stop_breakImage.ImageSource = new BitmapImage(new Uri(PublicMethod._AppStrUrl + "Images/WebUrl/sx.png", UriKind.Relative));
+                        _ietool.IEToolColorfu.Web_stop_breakImage.ImageSource = new BitmapImage(new Uri(PublicMethod._AppStrUrl + "Images/WebUrl/sx.png", UriKind.Absolute));
                         _ietool.IEToolColorfu.Web_stop_break.ToolTip = "刷新当前网页";
                     }
                     #endregion
@@ -92,10 +92,11 @@ namespace Syvonia
                 switch (System.Environment.OSVersion.Version.Major)
                 {
                     case 5:
-                        // CreateSubKey opens the key, or creates it if it is absent. A missing
-                        // default value counts as "". The Hidden check keeps the prompt from
+                        // OpenSubKey opens the key only to read, and it is closed after. A missing
+                        // key or default value counts as "". The Hidden check keeps the prompt from
                         // re-animating on every page load.
-                        if ((Registry.ClassesRoot.CreateSubKey("https\\shell", RegistryKeyPermissionCheck.Default).GetValue("") ?? "").ToString() != "SyvoNia" && _ietool.DefaultIe.Visibility == Visibility.Hidden)
+                        using (RegistryKey httpsShell = Registry.ClassesRoot.OpenSubKey("https\\shell"))
+                        if ((httpsShell?.GetValue("") ?? "").ToString() != "SyvoNia" && _ietool.DefaultIe.Visibility == Visibility.Hidden)
                         {
                             OpenRenderTransform(_ietool.DefaultIe, null);
                         }
@@ -199,12 +200,14 @@ namespace Syvonia
                 // value shows again, so the Completed handler has to set that base value to park
                 // the host.
                 doubleAnimation.FillBehavior = FillBehavior.Stop;
+                // Detached before it is added, so the shared animation carries the handler once.
+                doubleAnimation.Completed -= MoveShiftOutAnimation;
                 doubleAnimation.Completed += MoveShiftOutAnimation;
                 Transfer.BeginAnimation(System.Windows.Controls.Canvas.LeftProperty, doubleAnimation);
             }
             else
             {
-                System.Windows.Controls.Canvas.SetLeft(_syvonia._web_wfh, _syvonia.ActualWidth);
+                System.Windows.Controls.Canvas.SetLeft(Transfer, _syvonia.ActualWidth);
             }
         }
         private static void MoveShiftOutAnimation(object sender, EventArgs e)

@@ -52,13 +52,13 @@ namespace Syvonia
                 if (url == "about:Tabs") return;
                 if (url == null) url = PublicMethod._AppStrUrl + "Html\\WelcomeYou.html";
                 // NewTagWeb_Delegate reads these statics when it runs on the UI thread, not when
-                // this call queues it.
+                // this call queues it; the url goes with the thread, so each request keeps its own.
                 _ietool = ietool;
                 _syvonia = syvonia;
                 _url = url;
                 _thread = new Thread(NewTagWeb_Thread);
                 _thread.IsBackground = true;
-                _thread.Start();
+                _thread.Start(url);
             }
             catch (Exception ex) { PublicMethod.u.ErrorLog(PublicMethod.com.GetCpuID() + PublicMethod.com.GetMacAddress(), PublicMethod.EncodeBase64(ex.Message.ToString()), ex.TargetSite.ToString(), "NewTagWebThread"); }
         }
@@ -66,19 +66,19 @@ namespace Syvonia
         /// Runs on the worker thread and only posts NewTagWeb_Delegate to the UI dispatcher,
         /// because the WPF header and the page window must be created on the UI thread.
         /// </summary>
-        public static void NewTagWeb_Thread()
+        public static void NewTagWeb_Thread(object url)
         {
             try
             {
                 NewTagWebDelegate _NewTagWebDelegate = new NewTagWebDelegate(NewTagWeb_Delegate);
-                _syvonia.Dispatcher.BeginInvoke(_NewTagWebDelegate);
+                _syvonia.Dispatcher.BeginInvoke(_NewTagWebDelegate, url);
             }
             catch (Exception ex) { PublicMethod.u.ErrorLog(PublicMethod.com.GetCpuID() + PublicMethod.com.GetMacAddress(), PublicMethod.EncodeBase64(ex.Message.ToString()), ex.TargetSite.ToString(), "NewTagWeb_Thread"); }
         }
         /// <summary>
         /// 多线返回新建的标签
         /// </summary>
-        public static void NewTagWeb_Delegate()
+        public static void NewTagWeb_Delegate(string url)
         {
             try
             {
@@ -160,7 +160,7 @@ namespace Syvonia
                 tag.Gridwp.Children.Add(tag.ImagBut);
                 #endregion
                 tag.Border.Child = tag.Grid;
-                WebWindow tabe = new Syvonia.WebWindow(_syvonia, _url);
+                WebWindow tabe = new Syvonia.WebWindow(_syvonia, url);
                 tabe.Show();
                 _ietool.IEToolColorfu.tagSet.Children.Add(tag.Gridwp);
                 _ietool.IEToolColorfu.tagSV.ScrollToRightEnd();
@@ -235,12 +235,12 @@ namespace Syvonia
             // Expects the sender's RenderTransform to be the ScaleTransform set when the tab was
             // built.
             dynamic element = sender;
-            PublicInformation.Effects.Lessen15_01(element.RenderTransform);
+            PublicInformation.Effects.Lessen12_01(element.RenderTransform);
         }
         static void Amplify01_12_MouseEnter(object sender, System.Windows.Input.MouseEventArgs e)
         {
             dynamic element = sender;
-            PublicInformation.Effects.Amplify01_15(element.RenderTransform);
+            PublicInformation.Effects.Amplify01_12(element.RenderTransform);
         }
         /// <summary>
         /// 标签也退出按钮
@@ -273,12 +273,12 @@ namespace Syvonia
                 {
                     _Grid = VisualTreeHelper.GetParent(sender as System.Windows.Controls.Image) as System.Windows.Controls.Grid;
                     _Border = VisualTreeHelper.GetChild(_Grid, 0) as Border;//标签页
-                    index = _ietool.IEToolColorfu.tagSet.Children.IndexOf(_Grid);
+                    index = _ietool.IEToolColorfu.tagSet.Children.IndexOf(_Grid) + 1;
                 }
                 else
                 {
                     _Grid = VisualTreeHelper.GetParent(_Border) as System.Windows.Controls.Grid;
-                    index = _ietool.IEToolColorfu.tagSet.Children.IndexOf(_Grid);
+                    index = _ietool.IEToolColorfu.tagSet.Children.IndexOf(_Grid) + 1;
                 }
                 // The last tab is never removed. It goes back to the home page, and MTAGMAP keeps
                 // its single entry.
@@ -288,7 +288,7 @@ namespace Syvonia
                     return;
                 }
                 // Closing the current tab first picks neighbouring headers by their position in
-                // tagSet.
+                // tagSet, counted from 1.
                 if (_TheCurrent.ToString() == _Border.Uid)
                 {
                     System.Windows.Controls.Grid mgr = null;
@@ -316,13 +316,13 @@ namespace Syvonia
                     {
                         alledit = index - 1;
                     }
-                    // Position 0 never becomes the current tab here.
+                    // alledit 0 is no position, so no tab is made current here.
                     if (alledit == 0) mgr = null;
                     else
                     {
-                        mgr = VisualTreeHelper.GetChild(_ietool.IEToolColorfu.tagSet, alledit) as System.Windows.Controls.Grid;
+                        mgr = VisualTreeHelper.GetChild(_ietool.IEToolColorfu.tagSet, alledit - 1) as System.Windows.Controls.Grid;
                     }
-                    ngr = VisualTreeHelper.GetChild(_ietool.IEToolColorfu.tagSet, index) as System.Windows.Controls.Grid;
+                    ngr = VisualTreeHelper.GetChild(_ietool.IEToolColorfu.tagSet, index - 1) as System.Windows.Controls.Grid;
                     if (mgr != null)
                         _TheCurrent = Convert.ToInt32(mgr.Uid);
                     TagButCk(ngr);
@@ -338,12 +338,12 @@ namespace Syvonia
                 tag.TextBlockTitle = null;
                 tag.ImagBut = null;
                 // The worker thread posts the disposal back to the UI dispatcher, because the
-                // WinForms browser belongs to the UI thread. WebClear reads WebEsc when the worker
-                // runs.
+                // WinForms browser belongs to the UI thread. The browser goes with the thread, so
+                // a second close cannot swap it.
                 WebEsc = tag.WebBrowser;
                 _thread = new Thread(WebClear);
                 _thread.IsBackground = true;
-                _thread.Start();
+                _thread.Start(WebEsc);
             }
             catch (Exception)
             {
@@ -355,10 +355,10 @@ namespace Syvonia
         /// <summary>
         /// 销毁WEB
         /// </summary>
-        public static void WebClear()
+        public static void WebClear(object web)
         {
             TagEscBut _TagEscBut = new TagEscBut(WebClear);
-            _syvonia.Dispatcher.BeginInvoke(_TagEscBut, new object[] { WebEsc });
+            _syvonia.Dispatcher.BeginInvoke(_TagEscBut, new object[] { web });
         }
         public static void WebClear(System.Windows.Forms.WebBrowser web)
         {

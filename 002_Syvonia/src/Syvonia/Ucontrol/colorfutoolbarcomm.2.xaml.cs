@@ -402,6 +402,10 @@ namespace Syvonia.Ucontrol
                                 a5 = DownloadSkin(OBB[6] as string);
                                 a6 = DownloadSkin(OBB[7] as string);
                                 a7 = DownloadSkin(OBB[8] as string);
+                                // A failed download (null) is neither stored nor applied; the next
+                                // click tries again.
+                                if (a1 == null || e1 == null || a2 == null || a3 == null || a4 == null || a5 == null || a6 == null || a7 == null)
+                                    return;
                                 // The colours are set globally before restyling, because the tab
                                 // loop below reads them from SyvoNiaConfiguration.
                                 SyvoNiaConfiguration._SbackgroundThemeColour = OBB[9] as string;
@@ -492,6 +496,15 @@ namespace Syvonia.Ucontrol
                                 var JG3 = (mag.TextBlockTitle.Foreground as SolidColorBrush);
                                 JG3.Color = PublicMethod.ToColor(SyvoNiaConfiguration._STextColour);
                                 #endregion
+                            }
+                            // The tile of the skin in use until now goes back to "downloaded".
+                            foreach (Border UsedBor in NewTag._ietool.Skin_WP.Children)
+                            {
+                                if (UsedBor.Uid == NewTag._ietool.SkinLeft.Uid)
+                                {
+                                    (UsedBor.BorderBrush as SolidColorBrush).Color = PublicMethod.ToColor("#FF153E09");
+                                    UsedBor.ToolTip = "已下载此皮肤";
+                                }
                             }
                             var JG = (SkinBor.BorderBrush as SolidColorBrush);
                             JG.Color = PublicMethod.ToColor("#FF2ECB00");
@@ -591,11 +604,12 @@ namespace Syvonia.Ucontrol
                 // file is then requested a second time to read the body.
                 WebRequest _myRequest1 = WebRequest.Create(SkinUrl);
                 WebResponse _myResponse1 = _myRequest1.GetResponse();
-                byte[] picData = new byte[_myResponse1.ContentLength];
                 int num = (int)_myResponse1.ContentLength;
                 _myResponse1.Close();
+                byte[] picData = new byte[num];
                 WebRequest _myRequest = WebRequest.Create(SkinUrl);
-                Stream stream = _myRequest.GetResponse().GetResponseStream();
+                using (Stream stream = _myRequest.GetResponse().GetResponseStream())
+                {
                 int offset = 0;
                 // Reads in chunks of at most 1024 bytes until the advertised length is filled. If
                 // the stream ends early, the loop stops and the rest of the buffer stays zero.
@@ -611,6 +625,7 @@ namespace Syvonia.Ucontrol
                     num -= i;
                 }
                 stream.Close();
+                }
                 return picData;
             }
             catch (Exception ee)
@@ -873,7 +888,8 @@ namespace Syvonia.Ucontrol
         {
             try
             {
-                if (NewTag._ietool.HistoryBorder.Visibility != Visibility.Visible)
+                // An empty list has no row to step to.
+                if (NewTag._ietool.HistoryBorder.Visibility != Visibility.Visible || NewTag._ietool.HistoryListBox.Items.Count == 0)
                     return;
                 // A new delegate for the same target and method still matches for removal. This
                 // detaches the handler while the arrow keys write the selected URL into the box,
@@ -966,11 +982,12 @@ namespace Syvonia.Ucontrol
                 MouseDownClick2++;
                 System.Timers.Timer t = new System.Timers.Timer(400);//设置计时器
                 t.Interval = 400;
-                // Elapsed runs on a thread-pool thread, not the UI thread.
+                // Elapsed runs on a thread-pool thread, not the UI thread, so the reset is posted to
+                // the dispatcher, where the clicks are counted.
                 t.Elapsed += (s, ee) =>
                 {
                     t.Enabled = false;//停止计时
-                    MouseDownClick2 = 0;
+                    Dispatcher.BeginInvoke(new Action(() => MouseDownClick2 = 0));
                 };
                 t.Enabled = true;//使能
                 if (MouseDownClick2 % 2 == 0)
