@@ -120,7 +120,7 @@ public static partial class NewTag
 
             #region Border
 
-            // The Border must be Gridwp's first child; WebColes reads child 0 to find it from the
+            // The Border must be Gridwp's first child; WebClose reads child 0 to find it from the
             // close button.
             tag.Gridwp.Children.Add(tag.Border);
             tag.Border.Height = 24;
@@ -247,7 +247,7 @@ public static partial class NewTag
             // The tab may already be gone, so the lookup is guarded.
             if (MTAGMAP.ContainsKey(web.Tag.ToString()))
             {
-                WebColes(MTAGMAP[web.Tag.ToString()].Border);
+                WebClose(MTAGMAP[web.Tag.ToString()].Border);
             }
         }
         catch (Exception ex)
@@ -328,7 +328,7 @@ public static partial class NewTag
         {
             try
             {
-                WebColes(sender);
+                WebClose(sender);
             }
             catch (Exception ex)
             {
@@ -337,7 +337,7 @@ public static partial class NewTag
         }
     }
 
-    private static void WebColes(object sender)
+    private static void WebClose(object sender)
     {
         #region 
 

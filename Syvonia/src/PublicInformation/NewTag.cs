@@ -237,7 +237,7 @@ namespace PublicInformation
                 // ignored.
                 if (NewTag.MTAGMAP.ContainsKey(wf.Tag.ToString()))
                 {
-                    NewTag.WebColes(NewTag.MTAGMAP[wf.Tag.ToString()].Border);
+                    NewTag.WebClose(NewTag.MTAGMAP[wf.Tag.ToString()].Border);
                 }
             }
             #region
@@ -353,7 +353,7 @@ namespace PublicInformation
             {
                 try
                 {
-                    WebColes(sender);
+                    WebClose(sender);
                 }
                 #region
                 catch (Exception ex)
@@ -365,7 +365,7 @@ namespace PublicInformation
         }
 
         //执行标签按扭鼠标按下事件
-        private static void WebColes(object sender)
+        private static void WebClose(object sender)
         {
             try
             {

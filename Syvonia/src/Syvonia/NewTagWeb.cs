@@ -102,7 +102,7 @@ namespace Syvonia
                 tag.Gridwp.MouseLeave += Lessen12_01_MouseLeave;
 
                 #region 对象
-                // The Border must be the first child of Gridwp, because WebColes finds it with
+                // The Border must be the first child of Gridwp, because WebClose finds it with
                 // GetChild(_Grid, 0) when the close image is clicked.
                 tag.Gridwp.Children.Add(tag.Border);
                 tag.Border.Height = 24;
@@ -190,7 +190,7 @@ namespace Syvonia
                 if (MTAGMAP.ContainsKey(ex.Tag.ToString()))
                 {
                     Mtag tag = MTAGMAP[ex.Tag.ToString()];
-                    WebColes(tag.Border);
+                    WebClose(tag.Border);
                 }           
             }
             catch (Exception ex) { PublicMethod.u.ErrorLog(PublicMethod.com.GetCpuID() + PublicMethod.com.GetMacAddress(), PublicMethod.EncodeBase64(ex.Message.ToString()), ex.TargetSite.ToString(), "WebQuit"); }
@@ -252,7 +252,7 @@ namespace Syvonia
         {
                 try
                 {
-                    WebColes(sender);
+                    WebClose(sender);
                 }
                 catch (Exception ex) { PublicMethod.u.ErrorLog(PublicMethod.com.GetCpuID() + PublicMethod.com.GetMacAddress(), PublicMethod.EncodeBase64(ex.Message.ToString()), ex.TargetSite.ToString(), "TagButTck"); }
         }
@@ -260,7 +260,7 @@ namespace Syvonia
         /// <summary>
         /// 关闭标签页
         /// </summary>
-        static void WebColes(object sender)
+        static void WebClose(object sender)
         {
             try
             {
