@@ -70,7 +70,7 @@ public static partial class NewTag
 
         {
 
-            t.Elapsed -= new ElapsedEventHandler(TagCkliElapsedEventHandler);
+            t.Elapsed -= new ElapsedEventHandler(TagClickElapsedEventHandler);
 
             t.Enabled = false;
 

@@ -23,7 +23,7 @@ public static partial class NewTag
         try
         {
 
-            t.Elapsed -= new ElapsedEventHandler(TagCkliElapsedEventHandler);
+            t.Elapsed -= new ElapsedEventHandler(TagClickElapsedEventHandler);
             t.Enabled = false;
             // Clicking the tab that is already current changes nothing.
             if (sender.Uid != _TheCurrent.ToString())

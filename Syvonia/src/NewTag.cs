@@ -135,7 +135,7 @@ public static partial class NewTag
             tag.Border.Background = new SolidColorBrush(PublicMethod.ToColor(SyvoNiaConfiguration._SbackgroundThemeColour));
             tag.Border.Background.Opacity = 0.7;
 
-            tag.Border.MouseDown += TagCkli;
+            tag.Border.MouseDown += TagClick;
 
             #endregion
 
@@ -461,7 +461,7 @@ public static partial class NewTag
 
     #region 标签选中事件
 
-    private static void TagCkli(object sender, MouseButtonEventArgs e)
+    private static void TagClick(object sender, MouseButtonEventArgs e)
     {
         try
         {
@@ -469,29 +469,29 @@ public static partial class NewTag
             // Detach before attaching so repeated clicks never stack the same handler on the
             // shared timer. The 200 ms one-shot timer sets the single/double-click split: a single
             // click selects the tab only after 200 ms pass without a second click.
-            t.Elapsed -= new ElapsedEventHandler(TagCkliElapsedEventHandler);
+            t.Elapsed -= new ElapsedEventHandler(TagClickElapsedEventHandler);
             t.Interval = 200;
             t.AutoReset = false;
             t.Enabled = true;
             Sender = sender;
-            t.Elapsed += new ElapsedEventHandler(TagCkliElapsedEventHandler);
+            t.Elapsed += new ElapsedEventHandler(TagClickElapsedEventHandler);
 
             // On the second click the pending single-click selection is cancelled, so a
             // double-click on a tab closes it and does not also select it.
             if (e.ClickCount == 2)
             {
-                t.Elapsed -= new ElapsedEventHandler(TagCkliElapsedEventHandler);
+                t.Elapsed -= new ElapsedEventHandler(TagClickElapsedEventHandler);
                 t.Enabled = false;
                 TagButTck(sender, e);
             }
         }
         catch (Exception ex)
         {
-            PublicMethod.u.ErrorLog(PublicMethod.com.GetCpuID() + PublicMethod.com.GetMacAddress(), PublicMethod.EncodeBase64(ex.Message.ToString()), ex.TargetSite.ToString(), "TagCkli");
+            PublicMethod.u.ErrorLog(PublicMethod.com.GetCpuID() + PublicMethod.com.GetMacAddress(), PublicMethod.EncodeBase64(ex.Message.ToString()), ex.TargetSite.ToString(), "TagClick");
         }
     }
 
-    private static void TagCkliElapsedEventHandler(object sender, ElapsedEventArgs e)
+    private static void TagClickElapsedEventHandler(object sender, ElapsedEventArgs e)
     {
         // System.Timers.Timer raises Elapsed on a pool thread, so selection is marshalled to the
         // UI dispatcher before it touches WPF elements.

@@ -14,7 +14,7 @@ public static partial class NewTagWeb
     {
         try
         {
-            t.Elapsed -= new System.Timers.ElapsedEventHandler(TagCkliElapsedEventHandler);
+            t.Elapsed -= new System.Timers.ElapsedEventHandler(TagClickElapsedEventHandler);
             t.Enabled = false;
             // Clicking the tab that is already current does nothing.
             if (sender.Uid != _TheCurrent.ToString())

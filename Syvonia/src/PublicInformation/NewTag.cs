@@ -143,7 +143,7 @@ namespace PublicInformation
                    mTag.Border.Uid = _webIndex.ToString();
                    mTag.Border.Background = new SolidColorBrush(PublicMethod.ToColor(SyvoNiaConfiguration._SbackgroundThemeColour));
                    mTag.Border.Background.Opacity = 0.7;
-                   mTag.Border.MouseDown += new MouseButtonEventHandler(TagCkli);
+                   mTag.Border.MouseDown += new MouseButtonEventHandler(TagClick);
                //绘制列表子项
                    mTag.Grid.Height = 24;
                    mTag.Grid.Width = 190;
@@ -449,7 +449,7 @@ namespace PublicInformation
         private static System.Timers.Timer t = new  System.Timers.Timer(200);
         private static TagButCkDelegate tagButCkDelegate = new NewTag.TagButCkDelegate(NewTag.TagButCk);
         //单击标签页
-        private static void TagCkli(object sender, MouseButtonEventArgs e)
+        private static void TagClick(object sender, MouseButtonEventArgs e)
         {
             try
             {
@@ -457,16 +457,16 @@ namespace PublicInformation
                 if (e.LeftButton != MouseButtonState.Pressed)
                     return;
                 //设置时间线程
-                NewTag.t.Elapsed -= new ElapsedEventHandler(TagCkliElapsedEventHandler);
+                NewTag.t.Elapsed -= new ElapsedEventHandler(TagClickElapsedEventHandler);
                 NewTag.t.Interval = 200;
                 NewTag.t.AutoReset = false;
                 NewTag.t.Enabled = true;
                 NewTag.Sender = sender;
-                NewTag.t.Elapsed += new ElapsedEventHandler(TagCkliElapsedEventHandler);
+                NewTag.t.Elapsed += new ElapsedEventHandler(TagClickElapsedEventHandler);
                 //如果是双击事件，关闭定时器，设置定时器为关闭状态
                 if (e.ClickCount != 2)
                     return;
-                NewTag.t.Elapsed -= new ElapsedEventHandler(TagCkliElapsedEventHandler);
+                NewTag.t.Elapsed -= new ElapsedEventHandler(TagClickElapsedEventHandler);
                 NewTag.t.Enabled = false;
                 //双击事件主体
                 NewTag.TagButTck(sender, e);
@@ -474,13 +474,13 @@ namespace PublicInformation
             #region
             catch (Exception ex)
             {
-                PublicMethod.u.ErrorLog(PublicMethod.com.GetCpuID() + PublicMethod.com.GetMacAddress(), PublicMethod.EncodeBase64(ex.Message.ToString()), ex.TargetSite.ToString(), "TagCkli");
+                PublicMethod.u.ErrorLog(PublicMethod.com.GetCpuID() + PublicMethod.com.GetMacAddress(), PublicMethod.EncodeBase64(ex.Message.ToString()), ex.TargetSite.ToString(), "TagClick");
             }
             #endregion
         }
 
         //定时器线程挂载
-        private static void TagCkliElapsedEventHandler(object sender, ElapsedEventArgs e)
+        private static void TagClickElapsedEventHandler(object sender, ElapsedEventArgs e)
         {
             // Timers.Timer raises Elapsed on a thread-pool thread, so the handler must go back
             // through the dispatcher before touching WPF elements; Sender holds the last clicked

@@ -114,7 +114,7 @@ namespace Syvonia
                 tag.Border.Uid = _webIndex.ToString();
                 tag.Border.Background = new SolidColorBrush(PublicMethod.ToColor(SyvoNiaConfiguration._SbackgroundThemeColour));
                 tag.Border.Background.Opacity = 0.7;
-                tag.Border.MouseDown += TagCkli;
+                tag.Border.MouseDown += TagClick;
                 tag.Grid.Height = 24;
                 tag.Grid.Width = 190;
                 tag.Grid.Uid = _webIndex.ToString();
@@ -377,7 +377,7 @@ namespace Syvonia
         /// <summary>
         /// 时钟事件
         /// </summary>
-        static void TagCkli(object sender, MouseButtonEventArgs e)
+        static void TagClick(object sender, MouseButtonEventArgs e)
         {
             try
             {
@@ -386,7 +386,7 @@ namespace Syvonia
                 if (e.LeftButton != MouseButtonState.Pressed) return;
                 // Removing the handler first keeps it subscribed only once, however many clicks
                 // arrive.
-                t.Elapsed -= TagCkliElapsedEventHandler;
+                t.Elapsed -= TagClickElapsedEventHandler;
                 t.Interval = 200d;
                 // The timer fires once per click, not repeatedly.
                 t.AutoReset = false;//执行一次  true执行多次
@@ -394,19 +394,19 @@ namespace Syvonia
                 // Only the Border from the latest click is kept, and the timer uses it when it
                 // fires.
                 Sender = sender;
-                t.Elapsed += TagCkliElapsedEventHandler; //到达时间的时候执行事件；
+                t.Elapsed += TagClickElapsedEventHandler; //到达时间的时候执行事件；
                 // On the second click the pending switch is cancelled and the tab closes.
                 if (e.ClickCount == 2)//双击是关闭
                 {
-                    t.Elapsed -= TagCkliElapsedEventHandler;
+                    t.Elapsed -= TagClickElapsedEventHandler;
                     t.Enabled = false;        //不允许计数，false是停止，true是允许
                     TagButTck(sender, e);
                 }
             }
-            catch (Exception ex) { PublicMethod.u.ErrorLog(PublicMethod.com.GetCpuID() + PublicMethod.com.GetMacAddress(), PublicMethod.EncodeBase64(ex.Message.ToString()), ex.TargetSite.ToString(), "TagCkli"); }
+            catch (Exception ex) { PublicMethod.u.ErrorLog(PublicMethod.com.GetCpuID() + PublicMethod.com.GetMacAddress(), PublicMethod.EncodeBase64(ex.Message.ToString()), ex.TargetSite.ToString(), "TagClick"); }
         }
         static object Sender;
-        static void TagCkliElapsedEventHandler(object sender, ElapsedEventArgs e)
+        static void TagClickElapsedEventHandler(object sender, ElapsedEventArgs e)
         {
             // Elapsed runs on a thread-pool thread, so the tab switch is posted to the UI
             // dispatcher.
