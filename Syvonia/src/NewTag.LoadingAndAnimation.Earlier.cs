@@ -156,9 +156,9 @@ public static partial class NewTag
     /// 块出现效果
     /// </summary>
     /// <param name="OpenUI"></param>
-    /// <param name="HeidUI"></param>
+    /// <param name="HideUI"></param>
     /// 
-    public static void OpenRenderTransform(UIElement OpenUI, UIElement HeidUI)
+    public static void OpenRenderTransform(UIElement OpenUI, UIElement HideUI)
     {
         try
         {
@@ -180,7 +180,7 @@ public static partial class NewTag
                 objScale.BeginAnimation(ScaleTransform.ScaleYProperty, doubleAnimation1);
                 objScale.BeginAnimation(ScaleTransform.ScaleXProperty, doubleAnimation1);
             }
-            if (HeidUI != null)
+            if (HideUI != null)
             {
                 ScaleTransform objScale = new ScaleTransform(1.0, 1.0);
 
@@ -190,12 +190,12 @@ public static partial class NewTag
                     To = 0.5,
                     Duration = new Duration(TimeSpan.FromMilliseconds(200))
                 };
-                HeidUI.RenderTransform = objScale;
+                HideUI.RenderTransform = objScale;
                 // The panel is hidden only after the 200 ms shrink ends; Hidden still keeps its
                 // layout space.
                 doubleAnimation1.Completed += delegate(object c, EventArgs com)
                 {
-                    HeidUI.Visibility = Visibility.Hidden;
+                    HideUI.Visibility = Visibility.Hidden;
 
                 };
                 objScale.BeginAnimation(ScaleTransform.ScaleYProperty, doubleAnimation1);

@@ -161,10 +161,10 @@ public static partial class NewTag
     }
 
     /// <summary>
-    /// Shows OpenUI and hides HeidUI; either may be null. With window effects off both changes are
-    /// immediate; otherwise OpenUI grows from half size over 90 ms and HeidUI shrinks over 200 ms.
+    /// Shows OpenUI and hides HideUI; either may be null. With window effects off both changes are
+    /// immediate; otherwise OpenUI grows from half size over 90 ms and HideUI shrinks over 200 ms.
     /// </summary>
-    public static void OpenRenderTransform(System.Windows.UIElement OpenUI, System.Windows.UIElement HeidUI)
+    public static void OpenRenderTransform(System.Windows.UIElement OpenUI, System.Windows.UIElement HideUI)
     {
 
         try
@@ -175,9 +175,9 @@ public static partial class NewTag
                 {
                     OpenUI.Visibility = System.Windows.Visibility.Visible;
                 }
-                if (HeidUI != null)
+                if (HideUI != null)
                 {
-                    HeidUI.Visibility = System.Windows.Visibility.Hidden;
+                    HideUI.Visibility = System.Windows.Visibility.Hidden;
                 }
                 return;
             }
@@ -194,24 +194,24 @@ public static partial class NewTag
                 scaleTransform.BeginAnimation(ScaleTransform.ScaleYProperty, animation);
                 scaleTransform.BeginAnimation(ScaleTransform.ScaleXProperty, animation);
             }
-            if (HeidUI != null)
+            if (HideUI != null)
             {
 
                 ScaleTransform scaleTransform = new ScaleTransform(1.0, 1.0);
                 Duration duration = new Duration(TimeSpan.FromMilliseconds(200));
                 DoubleAnimation animation = new DoubleAnimation(1, 0.5, duration);
                 
-                HeidUI.RenderTransform = scaleTransform;
-                // HeidUI stays visible while it shrinks and is hidden only when the animation
+                HideUI.RenderTransform = scaleTransform;
+                // HideUI stays visible while it shrinks and is hidden only when the animation
                 // completes.
-                animation.Completed += new System.EventHandler(HeidUIAnimation);
+                animation.Completed += new System.EventHandler(HideUIAnimation);
                 scaleTransform.BeginAnimation(ScaleTransform.ScaleYProperty, animation);
                 scaleTransform.BeginAnimation(ScaleTransform.ScaleXProperty, animation);
             }
 
-            void HeidUIAnimation(object o , EventArgs c)
+            void HideUIAnimation(object o , EventArgs c)
             {
-                HeidUI.Visibility = System.Windows.Visibility.Hidden;
+                HideUI.Visibility = System.Windows.Visibility.Hidden;
             }
         }
         catch (Exception ex)

@@ -141,7 +141,7 @@ namespace Syvonia
         /// <summary>
         /// 动画效果
         /// </summary>
-        public static void OpenRenderTransform(UIElement OpenUI, UIElement HeidUI)
+        public static void OpenRenderTransform(UIElement OpenUI, UIElement HideUI)
         {
             try
             {
@@ -158,14 +158,14 @@ namespace Syvonia
                     scale.BeginAnimation(ScaleTransform.ScaleYProperty, anima);//使用动画控制纵向缩放 
                     scale.BeginAnimation(ScaleTransform.ScaleXProperty, anima); //使用动画控制横向缩放 
                 }
-                if (HeidUI != null)
+                if (HideUI != null)
                 {
                     var scale = new ScaleTransform(1, 1);
                     var anima = new DoubleAnimation(1, 0.5, new Duration(TimeSpan.FromMilliseconds(200)));
-                    HeidUI.RenderTransform = scale;
+                    HideUI.RenderTransform = scale;
                     // Visibility changes only after the shrink finishes, or the animation would
                     // not be seen.
-                    anima.Completed += (object c, EventArgs com) => { HeidUI.Visibility = Visibility.Hidden; };
+                    anima.Completed += (object c, EventArgs com) => { HideUI.Visibility = Visibility.Hidden; };
                     scale.BeginAnimation(ScaleTransform.ScaleYProperty, anima);
                     scale.BeginAnimation(ScaleTransform.ScaleXProperty, anima);
                 }
