@@ -21,7 +21,7 @@ public static partial class NewTag
 
     #region 静态变量声明
 
-    public static WindowVisibility _windosVisibility;
+    public static WindowVisibility _windowVisibility;
     private static int _webIndex; //绑定WebBrowser
 
     /// <summary>

@@ -26,7 +26,7 @@ namespace PublicInformation
         //MTag标签集合
        public static Dictionary<String, Mtag> MTAGMAP = new Dictionary<string, Mtag>();
         //窗口状态
-        public static WindowVisibility _windosVisibility;
+        public static WindowVisibility _windowVisibility;
         //Web窗口下标
         private static int _webIndex = 0;
         //当前窗口下标

@@ -27,7 +27,7 @@ namespace Syvonia
     public static partial class NewTagWeb
     {
         //美图窗口出现的动画
-        public static WindowVisibility _windosVisibility;
+        public static WindowVisibility _windowVisibility;
         //计算标签页数量
         static int _webIndex;
         //标记指向标签页
