@@ -48,7 +48,7 @@ namespace Excavate
                 {
                     add = com.GetAddress();
                 }
-                text = UserWSDL.intjAdd(com.GetCpuID() + com.GetMacAddress(), com.GetIPAddress(),"1", com.GetIeVerseion(), com.GetSystemVerson(), add);
+                text = UserWSDL.intjAdd(com.GetCpuID() + com.GetMacAddress(), com.GetIPAddress(),"1", com.GetIeVersion(), com.GetSystemVersion(), add);
                 if (text == "1")
                     com.SetIeFirstStart();
             }
@@ -85,15 +85,15 @@ namespace Excavate
                 switch (rt)
                 {
                     case RegisterTyep.每天:
-                        UserWSDL.BrowseAdd(com.GetCpuID() + com.GetMacAddress(), com.GetIeVerseion(), "upgradeNum");
+                        UserWSDL.BrowseAdd(com.GetCpuID() + com.GetMacAddress(), com.GetIeVersion(), "upgradeNum");
                         break;
                     case RegisterTyep.启动:
-                        UserWSDL.BrowseAdd(com.GetCpuID() + com.GetMacAddress(), com.GetIeVerseion(), null);
+                        UserWSDL.BrowseAdd(com.GetCpuID() + com.GetMacAddress(), com.GetIeVersion(), null);
                         break;
                     case RegisterTyep.功能:
                         break;
                     case RegisterTyep.退出:
-                        UserWSDL.BrowseAdd(com.GetCpuID() + com.GetMacAddress(), com.GetIeVerseion(), "exitTime");
+                        UserWSDL.BrowseAdd(com.GetCpuID() + com.GetMacAddress(), com.GetIeVersion(), "exitTime");
                         // Exit comes after the report so the exit time is sent first. The thread
                         // is a background thread, so the process is ended explicitly.
                         System.Environment.Exit(0);

@@ -68,7 +68,7 @@ namespace Excavate
                     using (rkBaseKeySubKey)
                         Ditch = rkBaseKeySubKey.GetValue("").ToString();
                 // The client identity is CPU id concatenated with MAC address.
-                uR = UserWSDL.intjAdd(com.GetCpuID() + com.GetMacAddress(), com.GetIPAddress(), Ditch, com.GetIeVerseion(), com.GetSystemVerson(), address);
+                uR = UserWSDL.intjAdd(com.GetCpuID() + com.GetMacAddress(), com.GetIPAddress(), Ditch, com.GetIeVersion(), com.GetSystemVersion(), address);
                 if (uR == "1")//"1" 成功
                 {
                     com.SetIeFirstStart();
@@ -126,13 +126,13 @@ namespace Excavate
                 switch (rt)
                 {
                     case RegisterTyep.Start:
-                        UserWSDL.BrowseAdd(com.GetCpuID() + com.GetMacAddress(), com.GetIeVerseion(), "upgradeNum");
+                        UserWSDL.BrowseAdd(com.GetCpuID() + com.GetMacAddress(), com.GetIeVersion(), "upgradeNum");
                         break;
                     case RegisterTyep.Upgrade:
-                        UserWSDL.BrowseAdd(com.GetCpuID() + com.GetMacAddress(), com.GetIeVerseion(), null);
+                        UserWSDL.BrowseAdd(com.GetCpuID() + com.GetMacAddress(), com.GetIeVersion(), null);
                         break;
                     case RegisterTyep.Exit:
-                        UserWSDL.BrowseAdd(com.GetCpuID() + com.GetMacAddress(), com.GetIeVerseion(), "exitTime");
+                        UserWSDL.BrowseAdd(com.GetCpuID() + com.GetMacAddress(), com.GetIeVersion(), "exitTime");
                         // The process exits here only after the exit report returns. The catch
                         // below also exits, so Exit always ends the process, whether or not the
                         // report succeeded.

@@ -61,8 +61,8 @@ namespace Excavate.Tests
             Assert.Equal(com.GetCpuID() + com.GetMacAddress(), report[1]);
             Assert.Equal(com.GetIPAddress(), report[2]);
             Assert.Equal("1", report[3]);
-            Assert.Equal(com.GetIeVerseion(), report[4]);
-            Assert.Equal(com.GetSystemVerson(), report[5]);
+            Assert.Equal(com.GetIeVersion(), report[4]);
+            Assert.Equal(com.GetSystemVersion(), report[5]);
             Assert.Equal(com.GetAddress(), Encoding.Default.GetString(Convert.FromBase64String(report[6])));
 
             new UserAdd().UserRegisterAdd();

@@ -81,7 +81,7 @@ namespace Interview
         /// <summary>
         /// 当前程序版本
         /// </summary>
-        public string GetIeVerseion()
+        public string GetIeVersion()
         {
             Assembly program = Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly();
             return program.GetName().Version.ToString();
@@ -90,7 +90,7 @@ namespace Interview
         /// <summary>
         /// 操作系统版本
         /// </summary>
-        public string GetSystemVerson()
+        public string GetSystemVersion()
         {
             return Environment.OSVersion.ToString();
         }
