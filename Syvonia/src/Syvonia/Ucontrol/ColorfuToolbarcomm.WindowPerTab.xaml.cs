@@ -826,7 +826,7 @@ namespace Syvonia.Ucontrol
         /// <summary>
         /// 启动收藏整理组织
         /// </summary>
-        public void ShowOrganizeFavoritesFavorites()
+        public void ShowOrganizeFavorites()
         {
             try
             {

@@ -377,7 +377,7 @@ namespace Syvonia.Ucontrol
                     {
                         try
                         {
-                            byte[] SbackgroundLeft, SbackgroundCentre, SbackgroundRight, Sbackgroundbackbt, Sbackgroundfowardbt, Sbackgroundhomebt, Sbackgroundsearchbt;
+                            byte[] SbackgroundLeft, SbackgroundCentre, SbackgroundRight, Sbackgroundbackbt, Sbackgroundforwardbt, Sbackgroundhomebt, Sbackgroundfavoritebt;
                             // The detail call runs on every click, also when the skin is stored
                             // locally, because its theme colour at index 9 is used for the border
                             // brush further down.
@@ -387,30 +387,30 @@ namespace Syvonia.Ucontrol
                             // stored row.
                             if (PublicMethod.dbc.GetInspectBool(SkinQuery(skin as string)))
                             {
-                                // The detail array is read as: 0 name, 1 thumbnail, 2 right, 3
+                                // The detail array is read as: 0 id, 1 thumbnail, 2 right, 3
                                 // centre, 4 left, 5 to 8 back, forward, home and favourite
                                 // buttons, 9 theme colour, 10 text colour. Right and left are
                                 // reversed against the variable order, so keep these pairings when
                                 // editing.
-                                string SkinName = SkinP[0] as string;
+                                string SkinID = SkinP[0] as string;
                                 byte[] SbackgroundThumbnail = DownloadSkin(SkinP[1] as string);
                                 SbackgroundLeft = DownloadSkin(SkinP[4] as string);
                                 SbackgroundCentre = DownloadSkin(SkinP[3] as string);
                                 SbackgroundRight = DownloadSkin(SkinP[2] as string);
                                 Sbackgroundbackbt = DownloadSkin(SkinP[5] as string);
-                                Sbackgroundfowardbt = DownloadSkin(SkinP[6] as string);
+                                Sbackgroundforwardbt = DownloadSkin(SkinP[6] as string);
                                 Sbackgroundhomebt = DownloadSkin(SkinP[7] as string);
-                                Sbackgroundsearchbt = DownloadSkin(SkinP[8] as string);
+                                Sbackgroundfavoritebt = DownloadSkin(SkinP[8] as string);
                                 // A failed download (null) is neither stored nor applied; the next
                                 // click tries again.
-                                if (SbackgroundThumbnail == null || SbackgroundLeft == null || SbackgroundCentre == null || SbackgroundRight == null || Sbackgroundbackbt == null || Sbackgroundfowardbt == null || Sbackgroundhomebt == null || Sbackgroundsearchbt == null)
+                                if (SbackgroundThumbnail == null || SbackgroundLeft == null || SbackgroundCentre == null || SbackgroundRight == null || Sbackgroundbackbt == null || Sbackgroundforwardbt == null || Sbackgroundhomebt == null || Sbackgroundfavoritebt == null)
                                     return;
                                 // The configuration colours are set before the images are applied.
                                 // But_MouseEnter reads _SbackgroundThemeColour on each hover, so
                                 // button highlights follow the new skin at once.
                                 SyvoNiaConfiguration._SbackgroundThemeColour = SkinP[9] as string;
                                 SyvoNiaConfiguration._STextColour = SkinP[10] as string;
-                                PublicMethod.dbc.SetSkin(SkinName, SbackgroundThumbnail, SbackgroundRight, SbackgroundCentre, SbackgroundLeft, Sbackgroundbackbt, Sbackgroundfowardbt, Sbackgroundhomebt, Sbackgroundsearchbt, (SkinP[9] as string), (SkinP[10] as string));
+                                PublicMethod.dbc.SetSkin(SkinID, SbackgroundThumbnail, SbackgroundRight, SbackgroundCentre, SbackgroundLeft, Sbackgroundbackbt, Sbackgroundforwardbt, Sbackgroundhomebt, Sbackgroundfavoritebt, (SkinP[9] as string), (SkinP[10] as string));
                             }
                             else
                             {
@@ -422,9 +422,9 @@ namespace Syvonia.Ucontrol
                                 SbackgroundCentre = dr["SbackgroundCentre"] as byte[];
                                 SbackgroundRight = dr["SbackgroundRight"] as byte[];
                                 Sbackgroundbackbt = dr["SbackgroundWebBack"] as byte[];
-                                Sbackgroundfowardbt = dr["SbackgroundWebGoForward"] as byte[];
+                                Sbackgroundforwardbt = dr["SbackgroundWebGoForward"] as byte[];
                                 Sbackgroundhomebt = dr["SbackgroundWebPrincipalSheet"] as byte[];
-                                Sbackgroundsearchbt = dr["SbackgroundWebFavorite"] as byte[];
+                                Sbackgroundfavoritebt = dr["SbackgroundWebFavorite"] as byte[];
                                 SyvoNiaConfiguration._SbackgroundThemeColour = dr["SbackgroundThemeColour"] as string;
                                 SyvoNiaConfiguration._STextColour = dr["STextColour"] as string;
                             }
@@ -438,17 +438,17 @@ namespace Syvonia.Ucontrol
                             SbackgroundLeftImage.EndInit();
                             NewTag._ietool.SkinLeft.Source = SbackgroundLeftImage;
 
-                            BitmapImage SbackgroundChinaImage2 = new BitmapImage();
-                            SbackgroundChinaImage2.BeginInit();
-                            SbackgroundChinaImage2.StreamSource = new MemoryStream(SbackgroundCentre);
-                            SbackgroundChinaImage2.EndInit();
-                            NewTag._ietool.SkinChina.Source = SbackgroundChinaImage2;
+                            BitmapImage SbackgroundCentreImage = new BitmapImage();
+                            SbackgroundCentreImage.BeginInit();
+                            SbackgroundCentreImage.StreamSource = new MemoryStream(SbackgroundCentre);
+                            SbackgroundCentreImage.EndInit();
+                            NewTag._ietool.SkinChina.Source = SbackgroundCentreImage;
 
-                            BitmapImage ConstraintFormat2 = new BitmapImage();
-                            ConstraintFormat2.BeginInit();
-                            ConstraintFormat2.StreamSource = new MemoryStream(SbackgroundRight);
-                            ConstraintFormat2.EndInit();
-                            NewTag._ietool.SkinRight.Source = ConstraintFormat2;
+                            BitmapImage SbackgroundRightImage = new BitmapImage();
+                            SbackgroundRightImage.BeginInit();
+                            SbackgroundRightImage.StreamSource = new MemoryStream(SbackgroundRight);
+                            SbackgroundRightImage.EndInit();
+                            NewTag._ietool.SkinRight.Source = SbackgroundRightImage;
 
 
                             BitmapImage SbackgroundWebBack = new BitmapImage();
@@ -459,7 +459,7 @@ namespace Syvonia.Ucontrol
 
                             BitmapImage SbackgroundWebGoForward = new BitmapImage();
                             SbackgroundWebGoForward.BeginInit();
-                            SbackgroundWebGoForward.StreamSource = new MemoryStream(Sbackgroundfowardbt);
+                            SbackgroundWebGoForward.StreamSource = new MemoryStream(Sbackgroundforwardbt);
                             SbackgroundWebGoForward.EndInit();
                             NewTag._ietool.IEToolColorfu.WebGoForward.Source = SbackgroundWebGoForward;
 
@@ -471,7 +471,7 @@ namespace Syvonia.Ucontrol
 
                             BitmapImage SbackgroundWebFavorite = new BitmapImage();
                             SbackgroundWebFavorite.BeginInit();
-                            SbackgroundWebFavorite.StreamSource = new MemoryStream(Sbackgroundsearchbt);
+                            SbackgroundWebFavorite.StreamSource = new MemoryStream(Sbackgroundfavoritebt);
                             SbackgroundWebFavorite.EndInit();
                             NewTag._ietool.IEToolColorfu.WebFavorite.Source = SbackgroundWebFavorite;
 
@@ -926,7 +926,7 @@ namespace Syvonia.Ucontrol
                 PublicMethod.u.ErrorLog(PublicMethod.com.GetCpuID() + PublicMethod.com.GetMacAddress(), PublicMethod.EncodeBase64(ex.Message.ToString()), ex.TargetSite.ToString(), "Image_MouseLeftButtonDown_1");
             }
         }
-        public void ShowOrganizeFavoritesFavorites()
+        public void ShowOrganizeFavorites()
         {
             try
             {
@@ -1025,8 +1025,8 @@ namespace Syvonia.Ucontrol
                     // selection being stepped through. Removing works with a fresh delegate
                     // because delegates to the same method on the same instance compare equal.
                     // Re-adding at the end restores the single subscription made on focus.
-                    TextChangedEventHandler thue = new TextChangedEventHandler(URLText_TextChanged);
-                    NewTag._ietool.IEToolColorfu.URLText.TextChanged -= thue;
+                    TextChangedEventHandler textChanged = new TextChangedEventHandler(URLText_TextChanged);
+                    NewTag._ietool.IEToolColorfu.URLText.TextChanged -= textChanged;
                     switch (e.Key)
                     {
                         case Key.Down:
@@ -1044,8 +1044,8 @@ namespace Syvonia.Ucontrol
                                 // Child 2 of each row is the URL TextBlock built in
                                 // HistorySet_delegate; 0 is the icon border and 1 the title. Any
                                 // change to the row layout there must keep this index in step.
-                                var firstChildDown = VisualTreeHelper.GetChild(SPDown, 2) as TextBlock;
-                                NewTag._ietool.IEToolColorfu.URLText.Text = firstChildDown.Text;
+                                var urlTextDown = VisualTreeHelper.GetChild(SPDown, 2) as TextBlock;
+                                NewTag._ietool.IEToolColorfu.URLText.Text = urlTextDown.Text;
 
                             }
 
@@ -1063,13 +1063,13 @@ namespace Syvonia.Ucontrol
                             if (SPUp != null)
                             {
                                 // Same child-index rule as for Down.
-                                var firstChild = VisualTreeHelper.GetChild(SPUp, 2) as TextBlock;
-                                NewTag._ietool.IEToolColorfu.URLText.Text = firstChild.Text;
+                                var urlTextUp = VisualTreeHelper.GetChild(SPUp, 2) as TextBlock;
+                                NewTag._ietool.IEToolColorfu.URLText.Text = urlTextUp.Text;
 
                             }
                             break;
                     }
-                    NewTag._ietool.IEToolColorfu.URLText.TextChanged += thue;
+                    NewTag._ietool.IEToolColorfu.URLText.TextChanged += textChanged;
                 }
 
             }
