@@ -340,7 +340,7 @@ namespace Syvonia
         {
             // Failures are logged rather than thrown, so a hover effect cannot end the window.
             try{ 
-                var ellipse=sender as Border;
+                var border=sender as Border;
                 LinearGradientBrush linearGradientBrush=new LinearGradientBrush();
                 linearGradientBrush.EndPoint=new Point(0.5,1);
                 linearGradientBrush.StartPoint=new Point(0.5,0);
@@ -349,8 +349,8 @@ namespace Syvonia
                 linearGradientBrush.GradientStops.Add(gradientStop1);
                 GradientStop gradientStop2=new GradientStop(PublicMethod.ToColor("#00FFFFFF"),1);
                 linearGradientBrush.GradientStops.Add(gradientStop2);
-                ellipse.Background=linearGradientBrush;
-                PublicInformation.Effects.Amplify01_12(ellipse.RenderTransform,SyvoNiaConfiguration._ButtonEffects);
+                border.Background=linearGradientBrush;
+                PublicInformation.Effects.Amplify01_12(border.RenderTransform,SyvoNiaConfiguration._ButtonEffects);
             } catch(Exception msg){ PublicMethod.u.ErrorLog(PublicMethod.com.GetCpuID()+PublicMethod.com.GetMacAddress(),msg.Message.ToString(),msg.TargetSite.ToString(),"But_MouseEnter"); }
            
         }
@@ -363,10 +363,10 @@ namespace Syvonia
         private void But_MouseLeave(object sender,MouseEventArgs e)
         {
             try{
-            var ellipse=sender as Border;
+            var border=sender as Border;
 
-            ellipse.Background=new SolidColorBrush(PublicMethod.ToColor("00FFFFFF"));
-            PublicInformation.Effects.Lessen12_01(ellipse.RenderTransform,SyvoNiaConfiguration._ButtonEffects);
+            border.Background=new SolidColorBrush(PublicMethod.ToColor("00FFFFFF"));
+            PublicInformation.Effects.Lessen12_01(border.RenderTransform,SyvoNiaConfiguration._ButtonEffects);
             } catch(Exception msg){ PublicMethod.u.ErrorLog(PublicMethod.com.GetCpuID()+PublicMethod.com.GetMacAddress(),msg.Message.ToString(),msg.TargetSite.ToString(),"But_MouseLeave"); }
         }
 
@@ -378,7 +378,7 @@ namespace Syvonia
         private void ButEsc_MouseEnter(object sender,MouseEventArgs e)
         {
             try{ 
-                var ellipse=sender as Border;
+                var border=sender as Border;
                 LinearGradientBrush linearGradientBrush=new LinearGradientBrush();
                 linearGradientBrush.EndPoint=new Point(0.5,1);
                 linearGradientBrush.StartPoint=new Point(0.5,0);
@@ -388,8 +388,8 @@ namespace Syvonia
                 linearGradientBrush.GradientStops.Add(gradientStop1);
                 GradientStop gradientStop2=new GradientStop(PublicMethod.ToColor("#00FFFFFF"),1);
                 linearGradientBrush.GradientStops.Add(gradientStop2);
-                ellipse.Background=linearGradientBrush;
-                PublicInformation.Effects.Amplify01_12(ellipse.RenderTransform,SyvoNiaConfiguration._ButtonEffects);
+                border.Background=linearGradientBrush;
+                PublicInformation.Effects.Amplify01_12(border.RenderTransform,SyvoNiaConfiguration._ButtonEffects);
             } catch(Exception msg){ PublicMethod.u.ErrorLog(PublicMethod.com.GetCpuID()+PublicMethod.com.GetMacAddress(),msg.Message.ToString(),msg.TargetSite.ToString(),"ButEsc_MouseEnter"); }
            
         }
