@@ -82,11 +82,11 @@ public static partial class NewTag
 
 
         }
-        catch (Exception e6)
+        catch (Exception ex)
         {
             // The log entry is keyed by CPU id plus MAC address, and the message is
             // Base64-encoded.
-            PublicMethod.u.ErrorLog(PublicMethod.com.GetCpuID() + PublicMethod.com.GetMacAddress(), PublicMethod.EncodeBase64(e6.Message.ToString()), e6.TargetSite.ToString(), "TagButCk");
+            PublicMethod.u.ErrorLog(PublicMethod.com.GetCpuID() + PublicMethod.com.GetMacAddress(), PublicMethod.EncodeBase64(ex.Message.ToString()), ex.TargetSite.ToString(), "TagButCk");
         }
     }
 }

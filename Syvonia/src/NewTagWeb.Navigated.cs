@@ -66,9 +66,9 @@ public static partial class NewTagWeb
                 _ietool.IEToolColorfu.Web_stop_break.ToolTip = "停止当前网页";
             }
         }
-        catch (Exception s)
+        catch (Exception ex)
         {
-            PublicMethod.u.ErrorLog(PublicMethod.com.GetCpuID() + PublicMethod.com.GetMacAddress(), PublicMethod.EncodeBase64(s.Message.ToString()), s.TargetSite.ToString(), "WebNavigated");
+            PublicMethod.u.ErrorLog(PublicMethod.com.GetCpuID() + PublicMethod.com.GetMacAddress(), PublicMethod.EncodeBase64(ex.Message.ToString()), ex.TargetSite.ToString(), "WebNavigated");
         }
     }
 }
