@@ -20,7 +20,7 @@ namespace DrataVik
     public partial class MainWindow : Window
     {
         
-        string _Path, _Url, _Name, _Type,_Size,_File;
+        string _Extension, _Url, _Name, _Type,_Size,_Folder;
         string _ADID;//传过来的ID
         string _PathDeletd;
         SolidColorBrush color;
@@ -114,14 +114,14 @@ namespace DrataVik
                      }
                      _Url = zfdPath[0];//地址
                      _Name = zfdPath[1];//名字
-                     _Path = zfdPath[2];//格式
-                     _File = zfdPath[3];//目录
+                     _Extension = zfdPath[2];//格式
+                     _Folder = zfdPath[3];//目录
                      _Size = zfdPath[4];//大小
                      _Type = zfdPath[5];//类型
-                     _ADID = AddAttachmentDownload(_Url, _Name, _Path, _File, _Size, _Type, thread);
+                     _ADID = AddAttachmentDownload(_Url, _Name, _Extension, _Folder, _Size, _Type, thread);
                      thread.SetApartmentState(ApartmentState.STA);
                      thread.IsBackground = true;
-                     thread.Start(new string[] { _ADID, _Url, _File, _Name, _Path });
+                     thread.Start(new string[] { _ADID, _Url, _Folder, _Name, _Extension });
                  }
              }
              catch (Exception ex)
@@ -171,14 +171,14 @@ namespace DrataVik
                      string[] zfdPath = mystr.lpData.Split('|');
                      _Url = zfdPath[0];//地址
                      _Name = zfdPath[1];//名字
-                     _Path = zfdPath[2];//格式
-                     _File = zfdPath[3];//目录
+                     _Extension = zfdPath[2];//格式
+                     _Folder = zfdPath[3];//目录
                      _Size = zfdPath[4];//大小
                      _Type = zfdPath[5];//类型
-                     _ADID = AddAttachmentDownload(_Url, _Name, _Path, _File, _Size, _Type, thread);
+                     _ADID = AddAttachmentDownload(_Url, _Name, _Extension, _Folder, _Size, _Type, thread);
                      thread.SetApartmentState(ApartmentState.STA);
                      thread.IsBackground = true;
-                     thread.Start(new string[] { _ADID, _Url, _File, _Name, _Path });
+                     thread.Start(new string[] { _ADID, _Url, _Folder, _Name, _Extension });
                  }
                  return hwnd;
              }
@@ -187,7 +187,7 @@ namespace DrataVik
                  throw;
              }
          }
-          private string AddAttachmentDownload(string url,string name,string path,string file,string size,string type,Thread th)
+          private string AddAttachmentDownload(string url,string name,string extension,string folder,string size,string type,Thread th)
         {
             try
             {
@@ -200,13 +200,13 @@ namespace DrataVik
                 wpwc.Margin = new Thickness(0);
                 wpwc.VerticalAlignment = VerticalAlignment.Top;
                 WrapPanel wpkjjh = new WrapPanel();
-                if (file.Substring(file.Length - 1, 1) == "\\")
+                if (folder.Substring(folder.Length - 1, 1) == "\\")
                 {
-                    wpkjjh.Uid = file + name + "." + path;
+                    wpkjjh.Uid = folder + name + "." + extension;
                 }
                 else
                 {
-                    wpkjjh.Uid = file + "\\" + name + "." + path;
+                    wpkjjh.Uid = folder + "\\" + name + "." + extension;
                 }
                 wpkjjh.Name = str + "wpkjjh";
                 wpkjjh.Width = 497;
@@ -226,7 +226,7 @@ namespace DrataVik
                 name_Name.Width = 423;
                 name_Name.TextTrimming = TextTrimming.CharacterEllipsis;
                 name_Name.Margin = new Thickness(0, 2, 0, 0);
-                name_Name.Text = name + "." + path;
+                name_Name.Text = name + "." + extension;
                 wpkjjh.Children.Add(name_Name);
                 #endregion
                 #region 文件状态
@@ -414,7 +414,7 @@ namespace DrataVik
                 ico.Height = 30;
                 ico.Margin = new Thickness(10, 0, 0, 0);
                 ico.HorizontalAlignment = HorizontalAlignment.Left;
-                Icon icon = PublicFunction.GetFileIcon("." + path, false);
+                Icon icon = PublicFunction.GetFileIcon("." + extension, false);
                 Bitmap image = icon.ToBitmap();
                 ico.Source = PublicFunction.ChangeBitmapToImageSource(image);
                 grxzxx.Children.Add(ico);
@@ -642,7 +642,7 @@ namespace DrataVik
           _xzsd.Text = "0KB/s";
             _Type.Text = "下载完成";
             pb.Value = 0;
-            if (_Path == "EXE")
+            if (_Extension == "EXE")
             {
               System.Windows.Controls.Image ico=  wpkjjh.FindName(id + "ico") as System.Windows.Controls.Image;
             }
