@@ -538,15 +538,13 @@ namespace DrataVik
                 lStartPos = 0;
                 
             }
-                HttpWebRequest fileReq = null ;
-                fileReq = ((HttpWebRequest)HttpWebRequest.Create(fields[1]));
-                HttpWebRequest fileRes = (HttpWebRequest)HttpWebRequest.Create(fields[1]);
+                HttpWebRequest fileReq = (HttpWebRequest)HttpWebRequest.Create(fields[1]);
                 if (lStartPos > 0)
-                    fileRes.AddRange(lStartPos);
-                stream = fileRes.GetResponse().GetResponseStream();
+                    fileReq.AddRange(lStartPos);
+                stream = fileReq.GetResponse().GetResponseStream();
                 byte[] buffer = new byte[1024];
                 int iSize = 0;
-                iSize = stream.Read(buffer, 0, (int)1024);
+                iSize = stream.Read(buffer, 0, 1024);
                 int sl = 0;
                 idltimer = new System.Timers.Timer(1000);
                 idltimer.Interval = 1000;
