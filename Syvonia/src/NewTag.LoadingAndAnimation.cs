@@ -35,13 +35,9 @@ public static partial class NewTag
                 _ietool.Schedule.Value = 0.0;
             }
         }
-        catch (Exception exception)
+        catch (Exception ex)
         {
-            string hardwareIdentifiers = PublicMethod.com.GetCpuID() + PublicMethod.com.GetMacAddress();
-            string encodedExceptionMessage = PublicMethod.EncodeBase64(exception.Message.ToString());
-            string targetSite = exception.TargetSite.ToString();
-            string method = "WebProgressChanged";
-            PublicMethod.u.ErrorLog(hardwareIdentifiers, encodedExceptionMessage, targetSite, method);
+            PublicMethod.u.ErrorLog(PublicMethod.com.GetCpuID() + PublicMethod.com.GetMacAddress(), PublicMethod.EncodeBase64(ex.Message.ToString()), ex.TargetSite.ToString(), "WebProgressChanged");
         }
     }
 
@@ -50,46 +46,39 @@ public static partial class NewTag
     {
         try
         {
-            // 缓存公共路径
-            string appStrUrl = PublicMethod._AppStrUrl;
             // 获取WebBrowser控件
             System.Windows.Forms.WebBrowser webBrowser = sender as System.Windows.Forms.WebBrowser;
 
             // 更新标题
-            var title = webBrowser.DocumentTitle;
             // Tag holds the tab's key in MTAGMAP, and the same key is compared with _TheCurrent.
-            MTAGMAP[webBrowser.Tag.ToString()].TextBlockTitle.Text = title;
-            MTAGMAP[webBrowser.Tag.ToString()].Border.ToolTip = title;
+            MTAGMAP[webBrowser.Tag.ToString()].TextBlockTitle.Text = webBrowser.DocumentTitle;
+            MTAGMAP[webBrowser.Tag.ToString()].Border.ToolTip = webBrowser.DocumentTitle;
 
             // 如果是当前选项卡
             if (webBrowser.Tag.ToString() == _TheCurrent.ToString())
             {
-                var ieToolColorfu = _ietool.IEToolColorfu;
-
                 // 判断是否是首页地址并设置URL文本
-                ieToolColorfu.URLText.Text = webBrowser.Url.ToString() == ("file:///" + appStrUrl + "Html/WelcomeYou.html").Replace("\\", "/")
+                _ietool.IEToolColorfu.URLText.Text = webBrowser.Url.ToString() == ("file:///" + PublicMethod._AppStrUrl + "Html/WelcomeYou.html").Replace("\\", "/")
                     ? "SyvoNiaHome"
                     : webBrowser.Url.ToString();
 
                 // 设置URLLogo
-                ieToolColorfu.URLLogo.Source = MTAGMAP[webBrowser.Tag.ToString()].ImageLogo.Source;
+                _ietool.IEToolColorfu.URLLogo.Source = MTAGMAP[webBrowser.Tag.ToString()].ImageLogo.Source;
 
                 // 处理刷新/停止按钮图标
                 if (webBrowser.ReadyState == System.Windows.Forms.WebBrowserReadyState.Interactive ||
                     webBrowser.ReadyState == System.Windows.Forms.WebBrowserReadyState.Complete)
                 {
-                    Uri iconUri = new Uri(appStrUrl + "Images/WebUrl/sx.png", UriKind.Absolute);
-                    ieToolColorfu.Web_stop_breakImage.ImageSource = new BitmapImage(iconUri);
+                    _ietool.IEToolColorfu.Web_stop_breakImage.ImageSource = new BitmapImage(new Uri(PublicMethod._AppStrUrl + "Images/WebUrl/sx.png", UriKind.Absolute));
 
-                    ieToolColorfu.Web_stop_break.ToolTip = "刷新当前网页";
+                    _ietool.IEToolColorfu.Web_stop_break.ToolTip = "刷新当前网页";
                 }
             }
 
             // 检测系统版本
-            int majorVersion = System.Environment.OSVersion.Version.Major;
             // Major version 5 is Windows XP. The default-browser prompt is offered there only when
             // the https shell default value is not SyvoNia.
-            if (majorVersion == 5)
+            if (System.Environment.OSVersion.Version.Major == 5)
             {
                 // XP操作系统处理
                 // Opened only to read; a missing key or default value counts as "".
@@ -99,13 +88,11 @@ public static partial class NewTag
 
                 if (valueStr != "SyvoNia")
                 {
-                    var defaultIe = _ietool.DefaultIe;
-
                     // Only opens the prompt while it is hidden, so a page load does not restart
                     // the animation.
-                    if (defaultIe.Visibility == System.Windows.Visibility.Hidden)
+                    if (_ietool.DefaultIe.Visibility == System.Windows.Visibility.Hidden)
                     {
-                        OpenRenderTransform(defaultIe, null);
+                        OpenRenderTransform(_ietool.DefaultIe, null);
                     }
                 }
             }
@@ -122,19 +109,17 @@ public static partial class NewTag
             // 检查更新
             if (SyvoNiaConfiguration._NewUpdate)
             {
-                var iEToolUpdateVersionBor = _ietool.UpdateVersionBor;
                 // Hidden check avoids appending the notes again on later page loads, since Inlines
                 // is never cleared.
-                if (iEToolUpdateVersionBor.Visibility == System.Windows.Visibility.Hidden)
+                if (_ietool.UpdateVersionBor.Visibility == System.Windows.Visibility.Hidden)
                 {
                     // Update notes are separated by '^', and each note gets its own line.
                     string[] versions = SyvoNiaConfiguration._NewUpdateUrl.Split('^');
-                    var iEToolUpdateVersionText = _ietool.UpdateVersionText;
 
                     for (int i = 0; i < versions.Length; i++)
                     {
-                        iEToolUpdateVersionText.Inlines.Add(new System.Windows.Documents.Run(versions[i]));
-                        iEToolUpdateVersionText.Inlines.Add(new System.Windows.Documents.LineBreak());
+                        _ietool.UpdateVersionText.Inlines.Add(new System.Windows.Documents.Run(versions[i]));
+                        _ietool.UpdateVersionText.Inlines.Add(new System.Windows.Documents.LineBreak());
                     }
 
                     _ietool.UpdateVersion.Text = SyvoNiaConfiguration._Version1 + "." +
@@ -142,21 +127,13 @@ public static partial class NewTag
                                         SyvoNiaConfiguration._Version3 + "." +
                                         SyvoNiaConfiguration._Version4 + " 版本更新说明";
 
-                    OpenRenderTransform(iEToolUpdateVersionBor, null);
+                    OpenRenderTransform(_ietool.UpdateVersionBor, null);
                 }
             }
         }
         catch (Exception ex)
         {
-            string hardwareInfo = PublicMethod.com.GetCpuID() + PublicMethod.com.GetMacAddress();
-            string errorMessage = PublicMethod.EncodeBase64(ex.Message.ToString());
-            string targetSite = ex.TargetSite.ToString();
-
-            PublicMethod.u.ErrorLog(
-                hardwareInfo,
-                errorMessage,
-                targetSite,
-                "WebDoccompleted");
+            PublicMethod.u.ErrorLog(PublicMethod.com.GetCpuID() + PublicMethod.com.GetMacAddress(), PublicMethod.EncodeBase64(ex.Message.ToString()), ex.TargetSite.ToString(), "WebDoccompleted");
         }
     }
 
@@ -230,7 +207,7 @@ public static partial class NewTag
         {
             // Slides left by exactly its own width, e.g. a host 800 wide animates Canvas.Left to
             // -800, just clear of the visible area.
-            NewTag.doubleAnimation.To = new double?(-Transfer.ActualWidth);
+            NewTag.doubleAnimation.To = -Transfer.ActualWidth;
             NewTag.doubleAnimation.Duration = TimeSpan.FromSeconds(0.2);
             NewTag.doubleAnimation.AccelerationRatio = 0.8;
             NewTag.doubleAnimation.DecelerationRatio = 0.1;
@@ -262,7 +239,7 @@ public static partial class NewTag
     {
         if (System.Environment.OSVersion.Version.Major > 5)
         {
-            NewTag.doubleAnimation.To = new double?(0.0);
+            NewTag.doubleAnimation.To = 0.0;
             NewTag.doubleAnimation.Duration = TimeSpan.FromSeconds(0.2);
             NewTag.doubleAnimation.AccelerationRatio = 0.8;
             NewTag.doubleAnimation.DecelerationRatio = 0.1;
