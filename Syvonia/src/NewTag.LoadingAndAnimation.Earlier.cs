@@ -29,11 +29,11 @@ public static partial class NewTag
             if (e.CurrentProgress > 0 && e.MaximumProgress > 0)
             {
                 _ietool.Schedule.Visibility = Visibility.Visible;
-                _syvonia.Schedule.Maximum = (double)(int)e.MaximumProgress;
-                _syvonia.Schedule.Value = (double)(int)e.CurrentProgress;
+                _syvonia.Schedule.Maximum = (int)e.MaximumProgress;
+                _syvonia.Schedule.Value = (int)e.CurrentProgress;
 
-                _ietool.Schedule.Maximum = (double)(int)e.MaximumProgress;
-                _ietool.Schedule.Value = (double)(int)e.CurrentProgress;
+                _ietool.Schedule.Maximum = (int)e.MaximumProgress;
+                _ietool.Schedule.Value = (int)e.CurrentProgress;
                 return;
             }
             else if (wb.ReadyState == WebBrowserReadyState.Complete)

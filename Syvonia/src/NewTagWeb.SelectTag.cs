@@ -28,13 +28,13 @@ public static partial class NewTagWeb
                 // loads into the other host and slides in.
                 if (Canvas.GetLeft(_syvonia._web_wfh) <= 0)
                 {
-                    _syvonia._web_wfh1.Child = (System.Windows.Forms.Control)MTAGMAP[sender.Uid].WebBrowser;
+                    _syvonia._web_wfh1.Child = MTAGMAP[sender.Uid].WebBrowser;
                     MoveShiftOut(_syvonia._web_wfh);
                     MoveShiftIn(_syvonia._web_wfh1);
                 }
                 else
                 {
-                    _syvonia._web_wfh.Child = (System.Windows.Forms.Control)MTAGMAP[sender.Uid].WebBrowser;
+                    _syvonia._web_wfh.Child = MTAGMAP[sender.Uid].WebBrowser;
                     MoveShiftOut(_syvonia._web_wfh1);
                     MoveShiftIn(_syvonia._web_wfh);
                 }

@@ -12,7 +12,7 @@ namespace Command
         public FontFamilySource()
         {
             // Installed GDI+ font families; only each family's Name is shown and passed on to WPF.
-            AddRange(new System.Drawing.Text.InstalledFontCollection().Families.Select(p => p).ToList());
+            AddRange(new System.Drawing.Text.InstalledFontCollection().Families);
         }
     }
 }

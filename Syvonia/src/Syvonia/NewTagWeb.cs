@@ -148,12 +148,12 @@ namespace Syvonia
 
                 tag.ImagBut.MouseEnter += delegate(object sender, System.Windows.Input.MouseEventArgs e)
                 {
-                    PublicInformation.Effects.Amplify01_15((dynamic)tag.ImagBut.RenderTransform);
+                    PublicInformation.Effects.Amplify01_15(tag.ImagBut.RenderTransform);
                 };
 
                 tag.ImagBut.MouseLeave += delegate(object sender, System.Windows.Input.MouseEventArgs e)
                 {
-                    PublicInformation.Effects.Lessen15_01((dynamic)tag.ImagBut.RenderTransform);
+                    PublicInformation.Effects.Lessen15_01(tag.ImagBut.RenderTransform);
                 };
 
                 tag.ImagBut.MouseDown += TagButTck;
