@@ -902,7 +902,7 @@ namespace Syvonia.Ucontrol
         }
         #endregion
 
-        #region //1 打开(关闭) 收藏夹
+        #region //打开(关闭) 收藏夹
         /// <summary>
         /// 打开(关闭) 收藏夹
         /// </summary>
