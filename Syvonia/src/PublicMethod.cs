@@ -107,12 +107,11 @@ public static class PublicMethod
             return;
         foreach (string folder in Directory.GetDirectories(favorites))
         {
-            string path = folder;
             TextBlock item = FavoritesItem(Path.GetFileName(folder) + "  ›");
             item.MouseLeftButtonDown += delegate
             {
                 NewTag._ietool.FavoritesFileList.Items.Clear();
-                foreach (string link in Directory.GetFiles(path, "*.url"))
+                foreach (string link in Directory.GetFiles(folder, "*.url"))
                     NewTag._ietool.FavoritesFileList.Items.Add(FavoritesLink(link));
                 if (NewTag._ietool.FavoritesBorFile.Visibility == Visibility.Hidden)
                     NewTag.OpenRenderTransform(NewTag._ietool.FavoritesBorFile, null);
