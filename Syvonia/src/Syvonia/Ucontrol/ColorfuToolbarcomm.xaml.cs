@@ -486,13 +486,13 @@ namespace Syvonia.Ucontrol
                             // brush type makes the as-cast null.
                             foreach (Mtag T in NewTag.MTAGMAP.Values)
                             {
-                                SolidColorBrush BorderBrush2 = (T.Border.BorderBrush) as SolidColorBrush;
-                                BorderBrush2.Color = PublicMethod.ToColor(SyvoNiaConfiguration._SbackgroundThemeColour);
+                                SolidColorBrush TagBorderBrush = (T.Border.BorderBrush) as SolidColorBrush;
+                                TagBorderBrush.Color = PublicMethod.ToColor(SyvoNiaConfiguration._SbackgroundThemeColour);
                                 SolidColorBrush TagBackground = (T.Border.Background) as SolidColorBrush;
                                 TagBackground.Color = PublicMethod.ToColor(SyvoNiaConfiguration._SbackgroundThemeColour);
 
-                                SolidColorBrush TextBlockTitle = (T.TextBlockTitle.Foreground) as SolidColorBrush;
-                                TextBlockTitle.Color = PublicMethod.ToColor(SyvoNiaConfiguration._STextColour);
+                                SolidColorBrush TitleForeground = (T.TextBlockTitle.Foreground) as SolidColorBrush;
+                                TitleForeground.Color = PublicMethod.ToColor(SyvoNiaConfiguration._STextColour);
                             }
 
                             // The card of the skin in use until now goes back to "downloaded".
