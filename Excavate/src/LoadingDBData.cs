@@ -60,21 +60,21 @@ namespace Excavate
         {
             try
             {
-                string th;
-                string jf;
+                string WRID;
+                string count;
                 switch (sqlType)
                 {
                     case SqlType.新建:
                         // Repeat visits are found by matching RTID and URL. A hit only bumps that
                         // row's WRNum, so a URL appears once per type however often it is visited.
-                        th = SelectHistoryOne(string.Format(@"SELECT   WRID FROM  WebsiteRecord WHERE   (RTID = '{0}' AND WRUrl='{1}')", RTID, Escape(Url)));
-                        if (th != null)
+                        WRID = SelectHistoryOne(string.Format(@"SELECT   WRID FROM  WebsiteRecord WHERE   (RTID = '{0}' AND WRUrl='{1}')", RTID, Escape(Url)));
+                        if (WRID != null)
                         {
-                            jf = SelectHistoryOne(string.Format(@"SELECT   WRNum FROM  WebsiteRecord WHERE WRID='{0}'", th));
+                            count = SelectHistoryOne(string.Format(@"SELECT   WRNum FROM  WebsiteRecord WHERE WRID='{0}'", WRID));
                             // WRNum is read back as text and incremented here, e.g. "7" becomes 8.
                             // A null or non-numeric value makes Convert throw, and the exception
                             // propagates to the caller.
-                            UpdateHistory(string.Format(@"UPDATE  WebsiteRecord SET  WRNum = '{0}' WHERE   (WRID = '{1}')", Convert.ToInt32(jf) + 1, th));
+                            UpdateHistory(string.Format(@"UPDATE  WebsiteRecord SET  WRNum = '{0}' WHERE   (WRID = '{1}')", Convert.ToInt32(count) + 1, WRID));
                             return;
                         }
                         // The logo goes in as the @WRLoGo parameter rather than into the SQL text.
