@@ -1,6 +1,5 @@
 using Command;
 using System.Collections.Generic;
-using System.Linq;
 
 namespace Command
 {
